@@ -12,6 +12,23 @@ public class GameMode
 	#region Declaration
 
 	//
+	// Objectives, in the order of IngameField's switch
+	//
+
+	public const int OBJECTIVE_10K					= 0;
+	public const int OBJECTIVE_CLASSIC				= 1;
+	public const int OBJECTIVE_ONLY_ROCKS			= 2;
+	public const int OBJECTIVE_ONLY_SEVENTH			= 3;
+	public const int OBJECTIVE_ONLY_CORE			= 4;
+	public const int OBJECTIVE_END_ELEMENTS			= 5;
+	public const int OBJECTIVE_ONLY_LOCKS			= 6;
+	public const int OBJECTIVE_ALL_MATCHES			= 7;
+	public const int OBJECTIVE_7TH_MATCHES			= 8;
+	public const int OBJECTIVE_DELETE_EVERYTHING	= 9;
+	public const int OBJECTIVE_DELETE_TILES			= 10;
+	public const int OBJECTIVE_7TH_DOWN				= 11;
+
+	//
 	// Element in game
 	//
 
@@ -736,6 +753,11 @@ public class GameMode
 	public int GetTargetAmount( )
 	{
 		return m_TargetAmount;
+	}
+
+	public string GetMusic( )
+	{
+		return m_Music;
 	}
 
 	#endregion
