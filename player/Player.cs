@@ -72,12 +72,13 @@ public static class Player
 	public static void Execute( string line )
 	{
 		int comment = line.IndexOf( '#' );
-		string[] words = ( comment >= 0 ? line.Substring( 0, comment ) : line ).Trim().Split( new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries );
+		line = ( comment >= 0 ? line.Substring( 0, comment ) : line ).Trim();
+		string[] words = line.Split( new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries );
 		if( words.Length == 0 )
 		{
 			return;
 		}
-		string rest = line.Trim().Substring( words[0].Length ).Trim();
+		string rest = line.Substring( words[0].Length ).Trim();
 
 		switch( words[0] )
 		{

@@ -596,27 +596,25 @@ namespace UnityEngine
 		internal static GameObject Copy( GameObject original, Transform parent )
 		{
 			GameObject copy = new GameObject( parent == null ? original.name + "(Clone)" : original.name );
-			copy.m_Components.Clear();
-			foreach( Component comp in original.m_Components )
+			copy.transform.localPosition = original.transform.localPosition;
+			copy.transform.localRotation = original.transform.localRotation;
+			copy.transform.localScale = original.transform.localScale;
+			copy.transform.m_Parent = parent;
+			if( parent != null )
 			{
-				Component compCopy = comp.CloneComponent();
+				parent.m_Children.Add( copy.transform );
+			}
+			// The other components' fields are copied shallow
+			copy.m_Components.RemoveRange( 1, copy.m_Components.Count - 1 );
+			for( int i = 1; i < original.m_Components.Count; i++ )
+			{
+				Component compCopy = original.m_Components[i].CloneComponent();
 				compCopy.m_GameObject = copy;
-				if( compCopy is Transform )
-				{
-					( (Transform)compCopy ).m_Parent = null;
-					( (Transform)compCopy ).m_Children.Clear();
-				}
 				if( compCopy is MonoBehaviour )
 				{
 					( (MonoBehaviour)compCopy ).m_Started = false;
 				}
 				copy.m_Components.Add( compCopy );
-			}
-			copy.transform.m_Children.Clear();
-			copy.transform.m_Parent = parent;
-			if( parent != null )
-			{
-				parent.m_Children.Add( copy.transform );
 			}
 			foreach( Transform child in original.transform.m_Children.ToArray() )
 			{

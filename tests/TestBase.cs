@@ -57,6 +57,140 @@ public abstract class SceneTest : TestBase
 		return m_Log.ToString( start, m_Log.Length - start );
 	}
 
+	protected IngameField Field { get { return GameObject.Find( "Ingame_Frame" ).GetComponent<IngameField>(); } }
+
+	// The board is in and playable
+	protected bool InGame { get { return Field.IsIngame() && GameObject.Find( "Ingame" ).GetComponent<PopUpScroller>().IsFadedIn(); } }
+
+	/// <summary>
+	/// The board as the "board" command shows it: item numbers by [col, row], 0 where no piece
+	/// shows; the cursor's cell comes out too.
+	/// </summary>
+	protected int[,] ReadBoard( out int cursorCol, out int cursorRow )
+	{
+		string[] lines = Player.Board().Split( '\n' );
+		int[,] board = new int[11, 9];
+		cursorCol = cursorRow = -1;
+		for( int row = 0; row < 9; row++ )
+		{
+			string line = lines[8 - row].PadRight( 33 );
+			for( int col = 0; col < 11; col++ )
+			{
+				string cell = line.Substring( col * 3, 3 );
+				board[col, row] = cell.StartsWith( ".." ) ? 0 : int.Parse( cell.Substring( 0, 2 ) );
+				if( cell[2] == '*' )
+				{
+					cursorCol = col;
+					cursorRow = row;
+				}
+			}
+		}
+		return board;
+	}
+
+	// Items 04 (rock) and 14 (padlock) never make a line
+	private static bool MakesLine( int[,] board, int col, int row )
+	{
+		int item = board[col, row];
+		if( item == 0 || item == 4 || item == 14 )
+		{
+			return false;
+		}
+		int across = 1, up = 1;
+		for( int c = col - 1; c >= 0 && board[c, row] == item; c-- ) { across++; }
+		for( int c = col + 1; c < 11 && board[c, row] == item; c++ ) { across++; }
+		for( int r = row - 1; r >= 0 && board[col, r] == item; r-- ) { up++; }
+		for( int r = row + 1; r < 9 && board[col, r] == item; r++ ) { up++; }
+		return across >= 3 || up >= 3;
+	}
+
+	/// <summary>
+	/// Finds a swap that makes a line, rather one of the grey pentagons (16), then one of any item
+	/// but 01 and 08 (which the levels keep as a spare move); -1 when there is none.
+	/// </summary>
+	protected int FindSwap( int[,] board, out int toCol, out int toRow, out int fromRow )
+	{
+		int best = 0, fromCol = -1;
+		toCol = toRow = fromRow = -1;
+		for( int col = 0; col < 11; col++ )
+		{
+			for( int row = 0; row < 9; row++ )
+			{
+				for( int dir = 0; dir < 2; dir++ )
+				{
+					int col2 = col + ( dir == 0 ? 1 : 0 ), row2 = row + ( dir == 1 ? 1 : 0 );
+					if( col2 > 10 || row2 > 8 || board[col, row] == 0 || board[col2, row2] == 0 || board[col, row] == board[col2, row2] )
+					{
+						continue;
+					}
+					int[,] swapped = (int[,])board.Clone();
+					swapped[col, row] = board[col2, row2];
+					swapped[col2, row2] = board[col, row];
+					int score = 0;
+					foreach( int[] cell in new int[][] { new int[] { col, row }, new int[] { col2, row2 } } )
+					{
+						if( MakesLine( swapped, cell[0], cell[1] ) )
+						{
+							int item = swapped[cell[0], cell[1]];
+							score = System.Math.Max( score, item == 16 ? 3 : ( item == 1 || item == 8 ) ? 1 : 2 );
+						}
+					}
+					if( score > best )
+					{
+						best = score;
+						fromCol = col; fromRow = row; toCol = col2; toRow = row2;
+					}
+				}
+			}
+		}
+		return fromCol;
+	}
+
+	// Moves the pad's cursor to a cell, picks the piece up and swaps it with its neighbour
+	protected bool PlayMove()
+	{
+		int cursorCol, cursorRow, toCol, toRow, fromRow;
+		int[,] board = ReadBoard( out cursorCol, out cursorRow );
+		int fromCol = FindSwap( board, out toCol, out toRow, out fromRow );
+		if( fromCol < 0 || cursorCol < 0 )
+		{
+			return false;
+		}
+		for( ; cursorCol < fromCol; cursorCol++ ) { Do( "pad right" ); }
+		for( ; cursorCol > fromCol; cursorCol-- ) { Do( "pad left" ); }
+		for( ; cursorRow < fromRow; cursorRow++ ) { Do( "pad up" ); }
+		for( ; cursorRow > fromRow; cursorRow-- ) { Do( "pad down" ); }
+		Do( "pad A", toCol > fromCol ? "pad right" : "pad up", "wait 1" );
+		return true;
+	}
+
+	// What tells one level from the next: the profile's scene and level, the level text
+	private string LevelMarker()
+	{
+		PlayerProfile profile = Game.CurrentPlayerProfile();
+		return profile.GetCurrentScene() + profile.GetCurrentLevel() + GameObject.Find( "Ingame_LevelText" ).GetComponent<tk2dTextMesh>().text;
+	}
+
+	// Plays moves while the same level is on the board, at most the number given
+	protected void PlayLevel( int moves )
+	{
+		Do( "wait 1" );
+		string level = LevelMarker();
+		for( int i = 0; i < moves && InGame && LevelMarker() == level; i++ )
+		{
+			if( !PlayMove() )
+			{
+				Do( "wait 1" );
+			}
+		}
+	}
+
+	// From the start, past the logos, a new profile is made and selected: the main menu shows
+	protected void NewProfile( string name )
+	{
+		Do( "wait 1", "click 640 360", "wait 1", "click Profile_Button_03", "type " + name, "enter", "click Profile_Button_01", "wait 1" );
+	}
+
 	// Quits the program and starts it again on the same prefs file
 	protected void Restart()
 	{
