@@ -162,7 +162,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				for( Transform t = transform; t != null; t = t.m_Parent )
+				for( Transform t = transform; !ReferenceEquals( t, null ); t = t.m_Parent )
 				{
 					if( t.gameObject.m_Destroyed || t.gameObject.m_IsPrefab )
 					{
@@ -652,13 +652,13 @@ namespace UnityEngine
 		}
 
 		// The engine's messages are found on each script whatever their access.
-		internal static void SendMessage( Component script, string message )
+		private static Dictionary<string, MethodInfo> Messages( Type type )
 		{
 			Dictionary<string, MethodInfo> methods;
-			if( !s_Messages.TryGetValue( script.GetType(), out methods ) )
+			if( !s_Messages.TryGetValue( type, out methods ) )
 			{
 				methods = new Dictionary<string, MethodInfo>();
-				for( Type t = script.GetType(); t != typeof( MonoBehaviour ); t = t.BaseType )
+				for( Type t = type; t != typeof( MonoBehaviour ) && t != typeof( Component ); t = t.BaseType )
 				{
 					foreach( MethodInfo method in t.GetMethods( BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly ) )
 					{
@@ -668,8 +668,14 @@ namespace UnityEngine
 						}
 					}
 				}
-				s_Messages[script.GetType()] = methods;
+				s_Messages[type] = methods;
 			}
+			return methods;
+		}
+
+		internal static void SendMessage( Component script, string message )
+		{
+			Dictionary<string, MethodInfo> methods = Messages( script.GetType() );
 			MethodInfo found;
 			if( methods.TryGetValue( message, out found ) )
 			{
@@ -684,14 +690,15 @@ namespace UnityEngine
 			}
 		}
 
-		private static List<MonoBehaviour> LiveScripts()
+		// The live scripts that have an engine message to be sent each frame
+		private static List<MonoBehaviour> LiveScripts( List<GameObject> liveObjects )
 		{
 			List<MonoBehaviour> scripts = new List<MonoBehaviour>();
-			foreach( GameObject go in SceneObjects() )
+			foreach( GameObject go in liveObjects )
 			{
 				foreach( Component comp in go.m_Components )
 				{
-					if( comp is MonoBehaviour )
+					if( comp is MonoBehaviour && HasFrameMessage( comp ) )
 					{
 						scripts.Add( (MonoBehaviour)comp );
 					}
@@ -700,13 +707,20 @@ namespace UnityEngine
 			return scripts;
 		}
 
+		private static bool HasFrameMessage( Component script )
+		{
+			Dictionary<string, MethodInfo> methods = Messages( script.GetType() );
+			return methods.ContainsKey( "Start" ) || methods.ContainsKey( "Update" ) || methods.ContainsKey( "LateUpdate" );
+		}
+
 		/// <summary>
 		/// One frame: Start of the scripts not yet started, Update of each, LateUpdate of each,
 		/// then the pending Destroys; then the frame's presses end and time moves on by 1/60 s.
 		/// </summary>
 		public static void Frame()
 		{
-			List<MonoBehaviour> scripts = LiveScripts();
+			List<GameObject> liveObjects = SceneObjects();
+			List<MonoBehaviour> scripts = LiveScripts( liveObjects );
 			foreach( MonoBehaviour script in scripts )
 			{
 				if( !script.m_Started && script )
@@ -734,10 +748,10 @@ namespace UnityEngine
 				DestroyNow( go );
 			}
 			s_PendingDestroy.Clear();
-			foreach( GameObject go in SceneObjects() )
+			foreach( GameObject go in liveObjects )
 			{
 				AudioSource source = go.GetComponent<AudioSource>();
-				if( source != null )
+				if( !ReferenceEquals( source, null ) )
 				{
 					source.Advance( FRAME_TIME );
 				}
@@ -768,9 +782,12 @@ namespace UnityEngine
 
 		private static void ClearScene()
 		{
-			foreach( MonoBehaviour script in LiveScripts() )
+			foreach( GameObject go in SceneObjects() )
 			{
-				SendMessage( script, "OnApplicationQuit" );
+				foreach( Component script in go.m_Components.ToArray() )
+				{
+					SendMessage( script, "OnApplicationQuit" );
+				}
 			}
 			foreach( GameObject go in s_Objects.ToArray() )
 			{

@@ -7,8 +7,6 @@ using Xunit;
 /// </summary>
 public class MenuTests : SceneTest
 {
-	private static string Text( string name ) { return GameObject.Find( name ).GetComponent<tk2dTextMesh>().text; }
-
 	[Fact]
 	public void Start_ShowsTheLogosThenProfilesOrTheMainMenu()
 	{

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -146,23 +147,38 @@ public abstract class SceneTest : TestBase
 		return fromCol;
 	}
 
-	// Moves the pad's cursor to a cell, picks the piece up and swaps it with its neighbour
-	protected bool PlayMove()
+	// Moves the pad's cursor to a cell, picks the piece up and swaps it with its right or upper
+	// neighbour
+	protected void Swap( int fromCol, int fromRow, int toCol, int toRow )
 	{
-		int cursorCol, cursorRow, toCol, toRow, fromRow;
-		int[,] board = ReadBoard( out cursorCol, out cursorRow );
-		int fromCol = FindSwap( board, out toCol, out toRow, out fromRow );
-		if( fromCol < 0 || cursorCol < 0 )
-		{
-			return false;
-		}
+		int cursorCol, cursorRow;
+		ReadBoard( out cursorCol, out cursorRow );
 		for( ; cursorCol < fromCol; cursorCol++ ) { Do( "pad right" ); }
 		for( ; cursorCol > fromCol; cursorCol-- ) { Do( "pad left" ); }
 		for( ; cursorRow < fromRow; cursorRow++ ) { Do( "pad up" ); }
 		for( ; cursorRow > fromRow; cursorRow-- ) { Do( "pad down" ); }
 		Do( "pad A", toCol > fromCol ? "pad right" : "pad up", "wait 1" );
+	}
+
+	// Plays a swap that makes a line, if there is one
+	protected bool PlayMove()
+	{
+		int cursorCol, cursorRow, toCol, toRow, fromRow;
+		int fromCol = FindSwap( ReadBoard( out cursorCol, out cursorRow ), out toCol, out toRow, out fromRow );
+		if( fromCol < 0 || cursorCol < 0 )
+		{
+			return false;
+		}
+		Swap( fromCol, fromRow, toCol, toRow );
 		return true;
 	}
+
+	protected StoryScene CurrentScene
+	{
+		get { return (StoryScene)typeof( GameManager ).GetField( "m_CurrentStoryScene", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( Game ); }
+	}
+
+	protected static string Text( string name ) { return GameObject.Find( name ).GetComponent<tk2dTextMesh>().text; }
 
 	// What tells one level from the next: the profile's scene and level, the level text
 	private string LevelMarker()

@@ -1,0 +1,82 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Arcade and puzzles through the start program.
+/// </summary>
+public class ModeTests : SceneTest
+{
+	[Fact]
+	public void Arcade_LevelsGrowTrophiesAt4812_TimesUpRetriesOrQuits()
+	{
+		NewProfile( "Ann" );
+		Do( "click Button_02", "click Button_03", "wait 1" );
+		Assert.Contains( "Tutorial_Image: Tut_13", Do( "screen" ) );
+		Assert.Contains( "Hurry, the time runs.", Text( "Center_Text" ) );
+
+		int lastTime = 0, lastTarget = 0;
+		for( int level = 1; level <= 11; level++ )
+		{
+			Assert.Equal( "Level " + level, Text( "Ingame_LevelText" ) );
+			Do( "click Center_Button", "wait 1" );
+			GameMode gameMode = CurrentScene.GetGameMode();
+			Assert.True( gameMode.GetRemainingTime() > lastTime && gameMode.GetTargetAmount() > lastTarget );
+			lastTime = gameMode.GetRemainingTime();
+			lastTarget = gameMode.GetTargetAmount();
+			PlayLevel( 100 );
+			Do( "wait 1" );
+			Assert.Equal( level >= 3, Game.CurrentPlayerProfile().HasWonTrophy( 1 ) );
+			Assert.Equal( level >= 7, Game.CurrentPlayerProfile().HasWonTrophy( 2 ) );
+		}
+		Assert.Equal( "Level 12", Text( "Ingame_LevelText" ) );
+		Assert.True( Game.CurrentPlayerProfile().HasWonTrophy( 3 ) );
+
+		// Time's up: retry from level 1, then quit
+		Do( "click Center_Button" );
+		int time = CurrentScene.GetGameMode().GetRemainingTime();
+		Do( "wait " + ( time + 4 ) );
+		Assert.Contains( "TimesUp_Text: \"Try again?\"", Do( "screen" ) );
+		Do( "click TimesUp_Button_01", "wait 1" );
+		Assert.Equal( "Level 1", Text( "Ingame_LevelText" ) );
+		Assert.True( InGame );
+		Do( "wait " + ( time + 4 ), "click TimesUp_Button_02", "wait 1" );
+		Assert.Contains( "Button_02_Text: \"Play\"", Do( "screen" ) );
+	}
+
+	[Fact]
+	public void Puzzles_TutorialThenBoard_CountedTrophiesAt102550_ThenTheFinishedScreen()
+	{
+		NewProfile( "Ann" );
+		Do( "click Button_02", "click Button_04", "wait 1" );
+		string screen = Do( "screen" );
+		Assert.Contains( "Tutorial_Image: Tut_02", screen );
+		Assert.Contains( "Center_Text: \"Puzzle 1: empty the board.\"", screen );
+
+		for( int puzzle = 0; puzzle < 50; puzzle++ )
+		{
+			Assert.Equal( "Level " + ( puzzle + 1 ), Text( "Ingame_LevelText" ) );
+			Do( "click Center_Button", "wait 1" );
+			if( puzzle == 25 )
+			{
+				// Undo and reset bring the board back
+				string start = Player.Board();
+				PlayMove();
+				Assert.NotEqual( start, Player.Board() );
+				Do( "click Ingame_Button_01", "wait 1" );
+				Assert.Equal( start.Replace( "*", " " ), Player.Board().Replace( "*", " " ) );
+				PlayMove();
+				Do( "click Ingame_Button_02", "wait 1" );
+				Assert.Equal( start.Replace( "*", " " ), Player.Board().Replace( "*", " " ) );
+			}
+			PlayLevel( 10 );
+			Do( "wait 1" );
+			Assert.Equal( ( puzzle + 1 ) % 50, Game.CurrentPlayerProfile().GetPuzzlesFinished() );
+			Assert.Equal( puzzle >= 9, Game.CurrentPlayerProfile().HasWonTrophy( 7 ) );
+			Assert.Equal( puzzle >= 24, Game.CurrentPlayerProfile().HasWonTrophy( 8 ) );
+		}
+		Assert.True( Game.CurrentPlayerProfile().HasWonTrophy( 9 ) );
+		Assert.Contains( "PuzzleFinished_Text: \"All fifty puzzles solved!", Do( "wait 1", "screen" ) );
+		Do( "click PuzzleFinished_Button", "wait 1", "click Button_02", "click Button_04", "wait 1" );
+		Assert.Contains( "Center_Text: \"Puzzle 1: empty the board.\"", Do( "screen" ) );
+	}
+}
