@@ -103,7 +103,7 @@ public static class Player
 					return;
 				}
 				Engine.Click( point.x, point.y );
-				Input( new GamepadState() );
+				HoldInput( new GamepadState() );
 				return;
 			case "pad":
 				GamepadState state = new GamepadState();
@@ -118,11 +118,16 @@ public static class Player
 					case "right": state.Right = true; break;
 					default: Engine.Output( "Unknown pad button: " + rest ); return;
 				}
-				Input( state );
+				HoldInput( state );
 				return;
 			case "stick":
+				if( words.Length != 3 )
+				{
+					Engine.Output( "Use: stick left|right up|down|left|right" );
+					return;
+				}
 				Vector2 tilt = new Vector2( words[2] == "left" ? -1.0f : words[2] == "right" ? 1.0f : 0.0f, words[2] == "down" ? -1.0f : words[2] == "up" ? 1.0f : 0.0f );
-				Input( new GamepadState(), words[1] == "left" ? tilt : new Vector2( 0.0f, 0.0f ), words[1] == "right" ? tilt : new Vector2( 0.0f, 0.0f ) );
+				HoldInput( new GamepadState(), words[1] == "left" ? tilt : new Vector2( 0.0f, 0.0f ), words[1] == "right" ? tilt : new Vector2( 0.0f, 0.0f ) );
 				return;
 			case "key":
 				if( rest != "escape" )
@@ -131,7 +136,7 @@ public static class Player
 					return;
 				}
 				Engine.PressKey( KeyCode.Escape );
-				Input( new GamepadState() );
+				HoldInput( new GamepadState() );
 				return;
 			case "type":
 			case "enter":
@@ -148,7 +153,7 @@ public static class Player
 				{
 					Engine.Keyboard.active = false;
 				}
-				Input( new GamepadState() );
+				HoldInput( new GamepadState() );
 				return;
 			case "pause":
 				OuyaSDK.RaisePause();
@@ -176,13 +181,13 @@ public static class Player
 		}
 	}
 
-	private static void Input( GamepadState state )
+	private static void HoldInput( GamepadState state )
 	{
-		Input( state, new Vector2( 0.0f, 0.0f ), new Vector2( 0.0f, 0.0f ) );
+		HoldInput( state, new Vector2( 0.0f, 0.0f ), new Vector2( 0.0f, 0.0f ) );
 	}
 
 	// The input is held for one frame, then the game runs on
-	private static void Input( GamepadState state, Vector2 leftStick, Vector2 rightStick )
+	private static void HoldInput( GamepadState state, Vector2 leftStick, Vector2 rightStick )
 	{
 		GamePad.Set( state, leftStick, rightStick );
 		Engine.Frame();
