@@ -20,12 +20,10 @@ namespace UnityEngine
 
 		public Vector2( float x, float y ) { this.x = x; this.y = y; }
 
-		public static Vector2 operator +( Vector2 a, Vector2 b ) { return new Vector2( a.x + b.x, a.y + b.y ); }
 		public static Vector2 operator -( Vector2 a, Vector2 b ) { return new Vector2( a.x - b.x, a.y - b.y ); }
 		public static Vector2 operator /( Vector2 a, float d ) { return new Vector2( a.x / d, a.y / d ); }
 		public static implicit operator Vector3( Vector2 v ) { return new Vector3( v.x, v.y, 0.0f ); }
 		public static implicit operator Vector2( Vector3 v ) { return new Vector2( v.x, v.y ); }
-		public override string ToString() { return "(" + x + ", " + y + ")"; }
 	}
 
 	public struct Vector3
@@ -37,8 +35,6 @@ namespace UnityEngine
 		public static Vector3 operator +( Vector3 a, Vector3 b ) { return new Vector3( a.x + b.x, a.y + b.y, a.z + b.z ); }
 		public static Vector3 operator -( Vector3 a, Vector3 b ) { return new Vector3( a.x - b.x, a.y - b.y, a.z - b.z ); }
 		public static Vector3 operator *( float d, Vector3 a ) { return new Vector3( a.x * d, a.y * d, a.z * d ); }
-		public static Vector3 operator *( Vector3 a, float d ) { return d * a; }
-		public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
 	}
 
 	public struct Quaternion
@@ -55,7 +51,6 @@ namespace UnityEngine
 		public float r, g, b, a;
 
 		public Color( float r, float g, float b, float a ) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public Color( float r, float g, float b ) : this( r, g, b, 1.0f ) { }
 		public static Color white { get { return new Color( 1.0f, 1.0f, 1.0f, 1.0f ); } }
 	}
 
@@ -174,7 +169,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return (Transform)m_Components[0]; } }
-		public GameObject gameObject { get { return this; } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
@@ -254,7 +248,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return m_GameObject; } }
 		public Transform transform { get { return m_GameObject.transform; } }
 		public Renderer renderer { get { return m_GameObject.renderer; } }
-		public Camera camera { get { return m_GameObject.camera; } }
 		public ParticleSystem particleSystem { get { return m_GameObject.particleSystem; } }
 		public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
 
@@ -262,13 +255,10 @@ namespace UnityEngine
 		internal Component CloneComponent() { return (Component)MemberwiseClone(); }
 
 		public T GetComponent<T>() where T : class { return m_GameObject.GetComponent<T>(); }
-		public T GetComponentInChildren<T>() where T : class { return m_GameObject.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() where T : class { return m_GameObject.GetComponentsInChildren<T>(); }
 	}
 
 	public class Behaviour : Component
 	{
-		public bool enabled = true;
 	}
 
 	public class MonoBehaviour : Behaviour
