@@ -58,7 +58,10 @@ public class BoardTests : SceneTest
 		Swap( 8, 4, 9, 4 );						// no line: refused
 		Assert.Equal( before, Board() );
 
-		Swap( 5, 0, 5, 1 );
+		// From the refused swap's cell (8,4) to (5,0); the line explodes with a sound
+		Do( "pad left", "pad left", "pad left", "pad down", "pad down", "pad down", "pad down", "pad A", "pad up" );
+		Assert.Contains( "SoundSource: - not playing at volume 1.00, one-shot Explode_", Do( "sound" ) );
+		Do( "wait 1" );
 		int[,] after = Board();
 		Assert.Equal( 9, after[3, 0] );			// the two pieces above fell one row
 		Assert.Equal( 15, after[3, 1] );

@@ -151,7 +151,8 @@ public class MenuTests : SceneTest
 		NewProfile( "Ann" );
 		Assert.Contains( "TrophyWonPopUp: Trophy_15", Do( "click Button_05", "wait 1", "screen" ) );
 		Assert.True( Game.CurrentPlayerProfile().HasWonTrophy( 15 ) );
-		Assert.Null( Do( "wait 12" ) == null ? null : GameObject.Find( "TrophyWonPopUp" ) );
+		Do( "wait 12" );
+		Assert.Null( GameObject.Find( "TrophyWonPopUp" ) );
 		Do( "click Credits_Button", "click Button_05", "wait 1" );
 		Assert.Null( GameObject.Find( "TrophyWonPopUp" ) );			// won again: no pop-up
 	}

@@ -71,6 +71,9 @@ public class StoryTests : SceneTest
 		}
 		Assert.Equal( "GameModes/Final_13", Profile.GetCurrentLevel() );
 		Assert.Contains( "Adam: Adam", Do( "screen" ) );
+		float adam = GameObject.Find( "Adam" ).transform.localPosition.y;
+		Do( "wait 0.5" );
+		Assert.NotEqual( adam, GameObject.Find( "Adam" ).transform.localPosition.y );		// Adam moves
 		Do( "pad A", "wait 2" );
 		PlayLevel( 40 );
 		Do( "wait 2" );
