@@ -21,12 +21,16 @@ public static class Scene
 		return go;
 	}
 
-	private static GameObject Sprite( string name, GameObject parent, float x, float y, string spriteName )
+	private static GameObject AddSprite( GameObject go, string spriteName )
 	{
-		GameObject go = Obj( name, parent, x, y );
 		tk2dSprite sprite = go.AddComponent<tk2dSprite>();
 		sprite.spriteId = sprite.GetSpriteIdByName( spriteName );
 		return go;
+	}
+
+	private static GameObject Sprite( string name, GameObject parent, float x, float y, string spriteName )
+	{
+		return AddSprite( Obj( name, parent, x, y ), spriteName );
 	}
 
 	private static GameObject Text( string name, GameObject parent, float x, float y )
@@ -63,11 +67,7 @@ public static class Scene
 	private static GameObject Prefab( string name, string spriteName )
 	{
 		GameObject go = Engine.CreatePrefab( name );
-		if( spriteName != null )
-		{
-			go.AddComponent<tk2dSprite>().spriteId = go.GetComponent<tk2dSprite>().GetSpriteIdByName( spriteName );
-		}
-		return go;
+		return spriteName == null ? go : AddSprite( go, spriteName );
 	}
 
 	private static GameObject Particles( string name, GameObject parent )
