@@ -503,9 +503,10 @@ public class StoryScene
 		return m_SceneFileName;
 	}
 
+	// The level once it has started: a scene that has yet to start its level resumes with itself
 	public string GetLevelFileName( )
 	{
-		return m_LevelFileName;
+		return m_GameModeStarted ? m_LevelFileName : "none";
 	}
 
 	#endregion

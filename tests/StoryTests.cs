@@ -27,7 +27,14 @@ public class StoryTests : SceneTest
 		Do( "wait 2" );
 		Assert.Contains( "Tutorial_Image: Tut_00", Do( "screen" ) );
 		Do( "click Center_Button", "wait 2" );
-		Assert.Contains( "TrophyWonPopUp: Trophy_10", Do( "screen" ) );
+		screen = Do( "screen" );
+		Assert.Contains( "TrophyWonPopUp: Trophy_10", screen );
+
+		// Quit on the subtitle of a scene that starts a level: a restart shows that subtitle again
+		Assert.Contains( "Subtitle_Text: \"The stones hold the lock.", screen );
+		Restart();
+		Do( "wait 1", "click 640 360", "wait 1", "click Button_02", "click Button_02", "wait 3" );
+		Assert.Contains( "Subtitle_Text: \"The stones hold the lock.", Do( "screen" ) );
 
 		// A level with its tutorial, leading to a next level without one
 		Do( "click Subtitle_Button", "wait 2" );
@@ -80,6 +87,7 @@ public class StoryTests : SceneTest
 		Assert.Equal( "Scenery/Ending_0", Profile.GetCurrentScene() );
 		Do( "pad A", "wait 3" );
 		Assert.Contains( "Credits_Button", Do( "screen" ) );
+		Assert.Equal( 0.0f, GameObject.Find( "ScreenFader" ).GetComponent<tk2dSprite>().color.a );	// the black cover is gone
 		foreach( int trophy in new int[] { 0, 10, 11, 12, 13, 14, 15 } )
 		{
 			Assert.True( Profile.HasWonTrophy( trophy ), "trophy " + trophy );
