@@ -114,6 +114,7 @@ public class GameMode
 	//
 
 	private bool m_InArcadeMode;
+	private int m_ArcadeLevel;
 
 	//
 	// Determining if hot spots are enabled or not
@@ -187,6 +188,7 @@ public class GameMode
 
 		m_IsInPuzzleMode	= false;
 		m_InArcadeMode		= false;
+		m_ArcadeLevel		= 0;
 
 		// The mask is indexed [col, row], matching GetBckTileWhite and the order LoadBckMap fills
 		// it in.
@@ -408,10 +410,12 @@ public class GameMode
 
 	public void RegisterReset( )
 	{
-		// Arcade mode rebuilds its settings at level 1. Since SetArcadeMapName adds to the current
-		// values, calling this repeatedly keeps increasing time and target.
+		// Arcade mode rebuilds its settings at level 1: what the current level added to time and
+		// target is taken back first.
 		if( m_InArcadeMode )
 		{
+			m_RemainingTime -= ( m_ArcadeLevel - 1 ) * (int)m_TimeMultiplier;
+			m_TargetAmount -= ( m_ArcadeLevel - 1 ) * m_TargetAmountMultiplier;
 			SetArcadeMapName( 1 );
 		}
 	}
@@ -419,6 +423,7 @@ public class GameMode
 	public void SetArcadeMapName( int arcadeLevel )
 	{
 		m_InArcadeMode = true;
+		m_ArcadeLevel = arcadeLevel;
 		m_Objective = 7;
 		m_HasPredefined = false;
 
@@ -753,6 +758,11 @@ public class GameMode
 	public int GetTargetAmount( )
 	{
 		return m_TargetAmount;
+	}
+
+	public int GetArcadeLevel( )
+	{
+		return m_ArcadeLevel;
 	}
 
 	public string GetMusic( )

@@ -494,6 +494,7 @@ public class IngameField : MonoBehaviour {
 				int savedMatchedElements = m_MatchedElements;
 				int saved7thMatched = m_Matched7thElements;
 				MakeReset();
+				m_HasResetted = false;	// a reshuffle is no retry
 				m_MatchedElements = savedMatchedElements;
 				m_Matched7thElements = saved7thMatched;
 				

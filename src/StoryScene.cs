@@ -76,11 +76,10 @@ public class StoryScene
 	private int m_PlayerInput;
 
 	//
-	// Puzzle and arcade scenes count on their own
+	// Puzzle scenes count on their own, arcade scenes by their GameMode's level
 	//
 
 	private int m_PuzzleNumber;
-	private int m_ArcadeLevel;
 
 	//
 	// Necessary references
@@ -123,7 +122,6 @@ public class StoryScene
 		m_PlayerInput		= GlobalDefines.STORYSCENE_INTERACTION_NONE;
 
 		m_PuzzleNumber	= -1;
-		m_ArcadeLevel	= 0;
 
 		m_GameMode = new GameMode( gameManager );
 	}
@@ -238,7 +236,6 @@ public class StoryScene
 	// Built in code, from lack of a scene
 	public void LoadArcadeScene( int arcadeLevel )
 	{
-		m_ArcadeLevel		= arcadeLevel;
 		m_LayoutType		= GlobalDefines.STORYSCENE_TUTORIAL;
 		m_BackgroundName	= "Nature";
 
@@ -315,7 +312,7 @@ public class StoryScene
 	// After a won level: story goes on with the next level, puzzles and arcade always
 	public bool IngameFinishStaysIngame( )
 	{
-		if( m_PuzzleNumber >= 0 || m_ArcadeLevel > 0 )
+		if( m_PuzzleNumber >= 0 || m_GameMode.GetArcadeLevel( ) > 0 )
 		{
 			return true;
 		}
@@ -339,7 +336,7 @@ public class StoryScene
 	public StoryScene GetSceneCopyWithNextArcadeMode( )
 	{
 		StoryScene copy = new StoryScene( m_GameManager );
-		copy.LoadArcadeScene( m_ArcadeLevel + 1 );
+		copy.LoadArcadeScene( m_GameMode.GetArcadeLevel( ) + 1 );
 
 		return copy;
 	}

@@ -154,10 +154,15 @@ public class BoardTests : SceneTest
 	}
 
 	[Fact]
-	public void NoMoveLeft_ReshufflesOnlyWhereUndoIsOff()
+	public void NoMoveLeft_ReshufflesOnlyWhereUndoIsOff_KeepingTheArcadeLevel()
 	{
-		StartBoard( "NoMove_UndoOff", false );
+		NewProfile( "Ann" );
+		Do( "click Button_02", "click Button_03", "wait 1", "click Center_Button", "wait 1" );
+		PlayLevel( 10 );
+		Do( "wait 1", "click Center_Button", "wait 1" );
+		LoadBoard( "NoMove_UndoOff" );
 		Assert.Contains( "Ingame_NoMovesText: \"No more moves\"", Do( "screen" ) );
+		Assert.Equal( "Level 2", Text( "Ingame_LevelText" ) );		// a reshuffle is no retry
 		LoadBoard( "NoMove_UndoOn" );
 		Assert.DoesNotContain( "Ingame_NoMovesText", Do( "wait 1", "screen" ) );
 	}

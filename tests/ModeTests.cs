@@ -14,15 +14,15 @@ public class ModeTests : SceneTest
 		Assert.Contains( "Tutorial_Image: Tut_13", Do( "screen" ) );
 		Assert.Contains( "Hurry, the time runs.", Text( "Center_Text" ) );
 
-		int lastTime = 0, lastTarget = 0;
+		int[] times = new int[12], targets = new int[12];
 		for( int level = 1; level <= 11; level++ )
 		{
 			Assert.Equal( "Level " + level, Text( "Ingame_LevelText" ) );
 			Do( "click Center_Button", "wait 1" );
 			GameMode gameMode = CurrentScene.GetGameMode();
-			Assert.True( gameMode.GetRemainingTime() > lastTime && gameMode.GetTargetAmount() > lastTarget );
-			lastTime = gameMode.GetRemainingTime();
-			lastTarget = gameMode.GetTargetAmount();
+			times[level] = gameMode.GetRemainingTime();
+			targets[level] = gameMode.GetTargetAmount();
+			Assert.True( times[level] > times[level - 1] && targets[level] > targets[level - 1] );
 			PlayLevel( 100 );
 			Do( "wait 1" );
 			Assert.Equal( level >= 3, Game.CurrentPlayerProfile().HasWonTrophy( 1 ) );
@@ -31,7 +31,7 @@ public class ModeTests : SceneTest
 		Assert.Equal( "Level 12", Text( "Ingame_LevelText" ) );
 		Assert.True( Game.CurrentPlayerProfile().HasWonTrophy( 3 ) );
 
-		// Time's up: retry from level 1, then quit
+		// Time's up: retry from level 1's time and target, then level 2's; then quit
 		Do( "click Center_Button" );
 		int time = CurrentScene.GetGameMode().GetRemainingTime();
 		Do( "wait " + ( time + 4 ) );
@@ -39,7 +39,15 @@ public class ModeTests : SceneTest
 		Do( "click TimesUp_Button_01", "wait 1" );
 		Assert.Equal( "Level 1", Text( "Ingame_LevelText" ) );
 		Assert.True( InGame );
-		Do( "wait " + ( time + 4 ), "click TimesUp_Button_02", "wait 1" );
+		Assert.Equal( times[1], CurrentScene.GetGameMode().GetRemainingTime() );
+		Assert.Equal( targets[1], CurrentScene.GetGameMode().GetTargetAmount() );
+		PlayLevel( 100 );
+		Do( "wait 1" );
+		Assert.Equal( "Level 2", Text( "Ingame_LevelText" ) );
+		Do( "click Center_Button", "wait 1" );
+		Assert.Equal( times[2], CurrentScene.GetGameMode().GetRemainingTime() );
+		Assert.Equal( targets[2], CurrentScene.GetGameMode().GetTargetAmount() );
+		Do( "wait " + ( times[2] + 4 ), "click TimesUp_Button_02", "wait 1" );
 		Assert.Contains( "Button_02_Text: \"Play\"", Do( "screen" ) );
 	}
 
