@@ -161,11 +161,12 @@ public class IngameElement : MonoBehaviour
 
 	private void StartMoving( Vector3 offset, float duration, bool errorSwap )
 	{
-		// A piece already moving goes on from where it is, towards its new cell
+		// A piece already moving goes on from where it is, towards its new cell; a refused swap
+		// ends on its cell
 		Vector3 fromCell = m_IsResting ? gameObject.transform.localPosition : m_MoveEndPosition;
 
 		m_MoveStartPosition = gameObject.transform.localPosition;
-		m_MoveEndPosition = errorSwap ? m_MoveStartPosition : fromCell + offset;
+		m_MoveEndPosition = errorSwap ? fromCell : fromCell + offset;
 		m_ErrorSwapOffset = ERROR_SWAP_DISTANCE * offset;
 		m_MoveStartTime = Time.time;
 		m_MoveDuration = duration;

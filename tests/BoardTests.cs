@@ -58,11 +58,21 @@ public class BoardTests : SceneTest
 		Swap( 8, 4, 9, 4 );						// no line: refused
 		Assert.Equal( before, Board() );
 
-		// From the refused swap's cell (8,4) to (5,0); the line explodes with a sound
-		Do( "pad left", "pad left", "pad left", "pad down", "pad down", "pad down", "pad down", "pad A", "pad up" );
+		// From the refused swap's cell (8,4) to (0,2): a line of five in column 0, whose pieces above
+		// fall five rows; the one falling into the cursor's cell is refused a swap, and still lands
+		Do( "pad left", "pad left", "pad left", "pad left", "pad left", "pad left", "pad left", "pad left", "pad down", "pad down" );
+		Do( "pad A", "pad right", "stick right right", "wait 1" );
+		int[,] after = Board();
+		for( int row = 0; row < 9; row++ )
+		{
+			Assert.NotEqual( 0, after[0, row] );
+		}
+
+		// From (0,2) to (5,0); the line explodes with a sound
+		Do( "pad right", "pad right", "pad right", "pad right", "pad right", "pad down", "pad down", "pad A", "pad up" );
 		Assert.Contains( "SoundSource: - not playing at volume 1.00, one-shot Explode_", Do( "sound" ) );
 		Do( "wait 1" );
-		int[,] after = Board();
+		after = Board();
 		Assert.Equal( 9, after[3, 0] );			// the two pieces above fell one row
 		Assert.Equal( 15, after[3, 1] );
 		Assert.Equal( 8, after[5, 0] );
