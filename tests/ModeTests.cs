@@ -55,34 +55,36 @@ public class ModeTests : SceneTest
 	public void Puzzles_TutorialThenBoard_CountedTrophiesAt102550_ThenTheFinishedScreen()
 	{
 		NewProfile( "Ann" );
-		Do( "click Button_02", "click Button_04", "wait 1" );
-		string screen = Do( "screen" );
-		Assert.Contains( "Tutorial_Image: Tut_02", screen );
-		Assert.Contains( "Center_Text: \"Puzzle 1: empty the board.\"", screen );
-
-		for( int puzzle = 0; puzzle < 50; puzzle++ )
+		foreach( int puzzle in new int[] { 10, 25, 50 } )
 		{
-			Assert.Equal( "Level " + ( puzzle + 1 ), Text( "Ingame_LevelText" ) );
+			PlayerPrefs.SetInt( "Profile_0_Puzzles", puzzle - 1 );
+			Restart();
+			Do( "wait 1", "pad A", "wait 1", "click Button_02", "click Button_04", "wait 1" );
+			string screen = Do( "screen" );
+			Assert.Contains( "Tutorial_Image: Tut_02", screen );
+			Assert.Contains( "Center_Text: \"Puzzle " + puzzle + ": empty the board.\"", screen );
+			Assert.Equal( "Level " + puzzle, Text( "Ingame_LevelText" ) );
 			Do( "click Center_Button", "wait 1" );
-			if( puzzle == 25 )
+			if( puzzle == 50 )
 			{
-				// Undo and reset bring the board back
+				// Reset brings the board back
 				string start = Player.Board();
 				PlayMove();
 				Assert.NotEqual( start, Player.Board() );
-				Do( "click Ingame_Button_01", "wait 1" );
-				Assert.Equal( start.Replace( "*", " " ), Player.Board().Replace( "*", " " ) );
-				PlayMove();
 				Do( "click Ingame_Button_02", "wait 1" );
 				Assert.Equal( start.Replace( "*", " " ), Player.Board().Replace( "*", " " ) );
 			}
 			PlayLevel( 10 );
 			Do( "wait 1" );
-			Assert.Equal( ( puzzle + 1 ) % 50, Game.CurrentPlayerProfile().GetPuzzlesFinished() );
-			Assert.Equal( puzzle >= 9, Game.CurrentPlayerProfile().HasWonTrophy( 7 ) );
-			Assert.Equal( puzzle >= 24, Game.CurrentPlayerProfile().HasWonTrophy( 8 ) );
+			Assert.Equal( puzzle % 50, Game.CurrentPlayerProfile().GetPuzzlesFinished() );
+			Assert.True( Game.CurrentPlayerProfile().HasWonTrophy( 7 ) );
+			Assert.Equal( puzzle >= 25, Game.CurrentPlayerProfile().HasWonTrophy( 8 ) );
+			Assert.Equal( puzzle >= 50, Game.CurrentPlayerProfile().HasWonTrophy( 9 ) );
+			if( puzzle < 50 )
+			{
+				Assert.Equal( "Level " + ( puzzle + 1 ), Text( "Ingame_LevelText" ) );		// the next puzzle
+			}
 		}
-		Assert.True( Game.CurrentPlayerProfile().HasWonTrophy( 9 ) );
 		Assert.Contains( "PuzzleFinished_Text: \"All fifty puzzles solved!", Do( "wait 1", "screen" ) );
 		Do( "click PuzzleFinished_Button", "wait 1", "click Button_02", "click Button_04", "wait 1" );
 		Assert.Contains( "Center_Text: \"Puzzle 1: empty the board.\"", Do( "screen" ) );

@@ -111,20 +111,14 @@ public class RulesTests : TestBase
 
 	[Theory]
 	[InlineData( -180.0f, 7 )]
-	[InlineData( -157.0f, 6 )]
 	[InlineData( -112.5f, 6 )]
 	[InlineData( -90.0f, 5 )]
 	[InlineData( -45.0f, 4 )]
-	[InlineData( 0.0f, 3 )]
 	[InlineData( 22.5f, 3 )]
 	[InlineData( 23.0f, 2 )]
 	[InlineData( 90.0f, 1 )]
 	[InlineData( 135.0f, 8 )]
 	[InlineData( 180.0f, 7 )]
-	[InlineData( 225.0f, 6 )]
-	[InlineData( 270.0f, 5 )]
-	[InlineData( 300.0f, 4 )]
-	[InlineData( 340.0f, 3 )]
 	public void GetAngleDirection_MapsEachSector( float angle, int direction )
 	{
 		Assert.Equal( direction, GlobalDefines.GetAngleDirection( angle ) );

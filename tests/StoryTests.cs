@@ -8,6 +8,13 @@ public class StoryTests : SceneTest
 {
 	private PlayerProfile Profile { get { return Game.CurrentPlayerProfile(); } }
 
+	// Quits, starts again and opens Play → Relaxed, which resumes where the profile is
+	private void RestartAndResume()
+	{
+		Restart();
+		Do( "wait 1", "click 640 360", "wait 1", "click Button_02", "click Button_02", "wait 3" );
+	}
+
 	[Fact]
 	public void Story_NewProfilePlaysFromTheFirstSceneToTheCredits()
 	{
@@ -32,8 +39,7 @@ public class StoryTests : SceneTest
 
 		// Quit on the subtitle of a scene that starts a level: a restart shows that subtitle again
 		Assert.Contains( "Subtitle_Text: \"The stones hold the lock.", screen );
-		Restart();
-		Do( "wait 1", "click 640 360", "wait 1", "click Button_02", "click Button_02", "wait 3" );
+		RestartAndResume();
 		Assert.Contains( "Subtitle_Text: \"The stones hold the lock.", Do( "screen" ) );
 
 		// A level with its tutorial, leading to a next level without one
@@ -41,6 +47,12 @@ public class StoryTests : SceneTest
 		Assert.Contains( "Tutorial_Image: Tut_13", Do( "screen" ) );
 		Do( "click Center_Button", "wait 2" );
 		Assert.Equal( "GameModes/Level_01", Profile.GetCurrentLevel() );
+
+		// A restart in the middle of a level resumes into its tutorial, then its board
+		RestartAndResume();
+		Assert.Contains( "Tutorial_Image: Tut_13", Do( "screen" ) );
+		Do( "click Center_Button", "wait 2" );
+		Assert.True( InGame );
 		PlayLevel( 40 );
 		Assert.Equal( "GameModes/Level_02", Profile.GetCurrentLevel() );
 		PlayLevel( 40 );
@@ -49,8 +61,7 @@ public class StoryTests : SceneTest
 		Assert.Equal( "none", Profile.GetCurrentLevel() );
 
 		// A restart resumes where the profile is
-		Restart();
-		Do( "wait 1", "click 640 360", "wait 1", "click Button_02", "click Button_02", "wait 3" );
+		RestartAndResume();
 		Assert.Contains( "Subtitle_Text: \"The stones are gone.", Do( "screen" ) );
 		Do( "click Subtitle_Button", "wait 2" );
 		PlayLevel( 40 );
