@@ -5,9 +5,7 @@
 //
 
 using System;
-using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Reflection;
 using System.Text;
 using GamepadInput;

@@ -1,9 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// The pop-up telling that a trophy was won: it shows the trophy's sprite, comes in through its
-/// PopUpScroller, goes out after TIME_TO_SHOW_TROPHYWINS and has its object removed by its
-/// Helper_GameObjectKiller once TIME_TO_WAIT_BEFORE_KILLING_TROPHYWINS have passed.
+/// The pop-up telling that a trophy was won: it shows the trophy's sprite and comes in through its
+/// PopUpScroller. Counted from when it came in, it scrolls out after TIME_TO_SHOW_TROPHYWINS and
+/// is handed to its Helper_GameObjectKiller after TIME_TO_WAIT_BEFORE_KILLING_TROPHYWINS; the
+/// killer removes the object 4 seconds later.
 /// </summary>
 public class TrophyWonRenderer : MonoBehaviour
 {

@@ -66,25 +66,24 @@ public static class OuyaSDK
 
 	#region Registration
 
-	private static readonly List<IMenuAppearingListener> s_MenuAppearingListeners = new List<IMenuAppearingListener>();
+	// Only the listeners that something here calls are kept: nothing opens the menu or answers
+	// products and receipts.
 	private static readonly List<IPauseListener> s_PauseListeners = new List<IPauseListener>();
 	private static readonly List<IResumeListener> s_ResumeListeners = new List<IResumeListener>();
-	private static readonly List<IGetProductsListener> s_GetProductsListeners = new List<IGetProductsListener>();
 	private static readonly List<IPurchaseListener> s_PurchaseListeners = new List<IPurchaseListener>();
-	private static readonly List<IGetReceiptsListener> s_GetReceiptsListeners = new List<IGetReceiptsListener>();
 
-	public static void registerMenuAppearingListener( IMenuAppearingListener listener ) { s_MenuAppearingListeners.Add( listener ); }
-	public static void unregisterMenuAppearingListener( IMenuAppearingListener listener ) { s_MenuAppearingListeners.Remove( listener ); }
+	public static void registerMenuAppearingListener( IMenuAppearingListener listener ) { }
+	public static void unregisterMenuAppearingListener( IMenuAppearingListener listener ) { }
 	public static void registerPauseListener( IPauseListener listener ) { s_PauseListeners.Add( listener ); }
 	public static void unregisterPauseListener( IPauseListener listener ) { s_PauseListeners.Remove( listener ); }
 	public static void registerResumeListener( IResumeListener listener ) { s_ResumeListeners.Add( listener ); }
 	public static void unregisterResumeListener( IResumeListener listener ) { s_ResumeListeners.Remove( listener ); }
-	public static void registerGetProductsListener( IGetProductsListener listener ) { s_GetProductsListeners.Add( listener ); }
-	public static void unregisterGetProductsListener( IGetProductsListener listener ) { s_GetProductsListeners.Remove( listener ); }
+	public static void registerGetProductsListener( IGetProductsListener listener ) { }
+	public static void unregisterGetProductsListener( IGetProductsListener listener ) { }
 	public static void registerPurchaseListener( IPurchaseListener listener ) { s_PurchaseListeners.Add( listener ); }
 	public static void unregisterPurchaseListener( IPurchaseListener listener ) { s_PurchaseListeners.Remove( listener ); }
-	public static void registerGetReceiptsListener( IGetReceiptsListener listener ) { s_GetReceiptsListeners.Add( listener ); }
-	public static void unregisterGetReceiptsListener( IGetReceiptsListener listener ) { s_GetReceiptsListeners.Remove( listener ); }
+	public static void registerGetReceiptsListener( IGetReceiptsListener listener ) { }
+	public static void unregisterGetReceiptsListener( IGetReceiptsListener listener ) { }
 
 	#endregion
 

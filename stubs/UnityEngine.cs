@@ -456,7 +456,7 @@ namespace UnityEngine
 		public static float deltaTime { get { return Engine.FRAME_TIME; } }
 	}
 
-	public enum KeyCode { None, Escape }
+	public enum KeyCode { Escape }
 
 	public static class Input
 	{

@@ -35,8 +35,6 @@ public class tk2dTextMesh : MonoBehaviour
 {
 	public string text = string.Empty;
 	public Color color = Color.white;
-	public bool wordWrap;
-	public int wordWrapWidth;
 
 	// What shows: text and colour as they were at the last Commit.
 	public string CommittedText = string.Empty;
@@ -48,8 +46,9 @@ public class tk2dTextMesh : MonoBehaviour
 		CommittedColor = color;
 	}
 
-	public void EnableWordWrap( bool enable ) { wordWrap = enable; }
-	public void SetWordWrapWidth( int width ) { wordWrapWidth = width; }
+	// There is no layout: word wrap changes nothing that shows here.
+	public void EnableWordWrap( bool enable ) { }
+	public void SetWordWrapWidth( int width ) { }
 }
 
 public class tk2dClippedSpriteSample : MonoBehaviour
