@@ -3266,6 +3266,12 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 		// And Delete Last
 		m_PlayerProfiles[4] = new PlayerProfile();
 		
+		// The active profile moved up too
+		if (m_PlayerProfileActiveIdx > m_ProfileChosen)
+		{
+			m_PlayerProfileActiveIdx--;
+		}
+		
 		// Now there is one profile less
 		m_PlayerProfileCount--;
 	}

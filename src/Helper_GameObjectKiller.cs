@@ -10,7 +10,7 @@ public class Helper_GameObjectKiller : MonoBehaviour
     bool m_Killing;
 
     // Use this for initialization
-    void Start()
+    void Awake()
     {
         m_Killing = false;
     }

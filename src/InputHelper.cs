@@ -200,7 +200,7 @@ public class InputHelper : MonoBehaviour {
         if( buttonPressedAngle == 0 ) {
             // Up and Right together give 2; the later branches cover the other diagonals, and Left
             // with Up gives 8.
-            if( myButton.Up ) {
+            if( myButton.Up && !myButton.Left ) {
                 if( myButton.Right ) {
                     buttonPressedAngle = 2;
                 }

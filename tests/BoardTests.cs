@@ -54,6 +54,16 @@ public class BoardTests : SceneTest
 	public void Swap_ClearsALineThePiecesAboveFallAndNewOnesFill_ElseItIsRefused()
 	{
 		StartBoard( "Fall", false );
+
+		// Up and left held together on the d-pad count as left: from (5,4) to (4,4)
+		int cursorCol, cursorRow;
+		GamepadInput.GamePad.Set( new GamepadInput.GamepadState { Up = true, Left = true }, new Vector2( 0.0f, 0.0f ), new Vector2( 0.0f, 0.0f ) );
+		Do( "wait 0.02" );
+		GamepadInput.GamePad.Clear();
+		Do( "wait 0.5" );
+		ReadBoard( out cursorCol, out cursorRow );
+		Assert.Equal( 4, cursorCol );
+
 		int[,] before = Board();
 		Swap( 8, 4, 9, 4 );						// no line: refused
 		Assert.Equal( before, Board() );

@@ -48,6 +48,10 @@ public class MenuTests : SceneTest
 		Assert.Contains( "Profile_TextLine_05: \"P5\"", Do( "screen" ) );
 		Assert.Equal( 0.4f, GameObject.Find( "Profile_Button_03" ).GetComponent<tk2dSprite>().color.a );
 		Assert.Contains( "No on-screen keyboard is open.", Do( "click Profile_Button_03", "type P6" ) );	// at most five
+
+		// Deleting a profile above the active one (P5), then cancelling, keeps P5
+		Do( "click Profile_TextLine_01_Highlight", "click Profile_Button_04", "click DeleteQuestion_Button_01", "click Profile_Button_02", "wait 1" );
+		Assert.Contains( "\"Welcome, P5\"", Do( "screen" ) );
 	}
 
 	[Fact]
