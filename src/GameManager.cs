@@ -141,7 +141,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 				
 		// HANDLING GAMECIRCLE
 		m_GameCircleReady = false;
-		if (AGSClient.IsServiceReady() == true)
+		if (AGSClient.IsServiceReady() == false)
 		{
 			AGSClient.ServiceReadyEvent += serviceReadyHandler;
 			AGSClient.ServiceNotReadyEvent += serviceNotReadyHandler;

@@ -611,6 +611,8 @@ public class IngameField : MonoBehaviour {
 			
 			UpdateNumberOfElements();
 			
+			ResetHint();
+			
 			--m_HistoryIndex;
 			
 			m_ElementSwappingPossible = true;

@@ -274,14 +274,14 @@ public class SoundManager : MonoBehaviour
 
             if (newClip != null)
             {
-                // If the load fails, the inactive source keeps its old clip, yet the fade below
-                // still starts and plays it.
+                // If the load fails, no fade starts and the active music plays on.
                 m_MusicSource2.clip = newClip;
                 m_MusicSource2.volume = 0.0f;
             }
             else
             {
                 Debug.LogWarning ("Clip not found in Resources: " + sndName);
+                return;
             }   
         }
         else
@@ -296,6 +296,7 @@ public class SoundManager : MonoBehaviour
             else
             {
                 Debug.LogWarning ("Clip not found in Resources: " + sndName);
+                return;
             }  
         }
 
@@ -391,13 +392,14 @@ public class SoundManager : MonoBehaviour
     {
         if (m_VoiceActive == 1)
         {
-            // Only mutes the source; the clip keeps playing silently and stays set as the active
-            // clip.
+            // Mutes and stops the source; the clip stays set as the active clip.
             m_VoiceSource1.volume = 0.0f; 
+            m_VoiceSource1.Stop();
         }
         else 
         {
             m_VoiceSource2.volume = 0.0f; 
+            m_VoiceSource2.Stop();
         }
     }
 
@@ -411,15 +413,15 @@ public class SoundManager : MonoBehaviour
 
         if (m_VoiceActive == 1)
         {
-            // Asking again for the voice that is already loaded does nothing, even after that
-            // voice has finished.
-            if ((m_VoiceSource1.clip != null) && (m_VoiceSource1.clip.name == sndName)) {
+            // Asking again for the voice that is still playing does nothing; a finished voice
+            // plays again.
+            if ((m_VoiceSource1.clip != null) && (m_VoiceSource1.clip.name == sndName) && m_VoiceSource1.isPlaying) {
                 return; // trying to play a voice that is already playing
             }
         }
         else
         {
-            if ((m_VoiceSource2.clip != null) && (m_VoiceSource2.clip.name == sndName)) {
+            if ((m_VoiceSource2.clip != null) && (m_VoiceSource2.clip.name == sndName) && m_VoiceSource2.isPlaying) {
                 return; // trying to play a voice that is already playing
             }
         }
@@ -436,6 +438,7 @@ public class SoundManager : MonoBehaviour
             else
             {
                 Debug.LogWarning ("Clip not found in Resources: " + sndName);
+                return;
             }   
         }
         else
@@ -450,6 +453,7 @@ public class SoundManager : MonoBehaviour
             else
             {
                 Debug.LogWarning ("Clip not found in Resources: " + sndName);
+                return;
             }  
         }
 
