@@ -311,8 +311,8 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 		m_StartingFinishedCond = 0;
 		
 		// We set the current game state to 100 for starting there
-		m_CurrentGameState = 100;
-		m_NextGameState = 100;
+		m_CurrentGameState = GlobalDefines.GAMESTATE_START;
+		m_NextGameState = GlobalDefines.GAMESTATE_START;
 		StartNewGameState();
 		
 		// Set Ingame Field member
@@ -474,17 +474,17 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 		// Handle Menu/Ingame Management (Main game logic)
 		switch(m_CurrentGameState)
 		{
-			case 100:
+			case GlobalDefines.GAMESTATE_START:
 			// Start and Show first Logo
-			SetNewGameState(110);
+			SetNewGameState(GlobalDefines.GAMESTATE_LOGO_01);
 			break;
 			
-			case 110:
+			case GlobalDefines.GAMESTATE_LOGO_01:
 			bool logoShowInterrupted = false;
 			if (Time.time - m_TimeSave > LOGO_SHOW_TIME)
 			{
 				// Logos done, show next one!
-				SetNewGameState(120);
+				SetNewGameState(GlobalDefines.GAMESTATE_LOGO_02);
 				logoShowInterrupted = true;
 			}
 			// Wait for click?
@@ -493,9 +493,9 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			{
 				// Jump straight to maindeveloper logo
 				if (m_PlayerProfileCount == 0)
-					SetNewGameState(290);
+					SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU_PROFILES);
 				else
-					SetNewGameState(200);
+					SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU);
 				logoShowInterrupted = true;
 			}
 		
@@ -506,66 +506,66 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			}
 			break;
 			
-			case 120:
+			case GlobalDefines.GAMESTATE_LOGO_02:
 			// End?
 			if (Time.time - m_TimeSave > LOGO_SHOW_TIME)
 			{
 				// Show next logo
-				SetNewGameState(130);
+				SetNewGameState(GlobalDefines.GAMESTATE_LOGO_03);
 			}
 			else if (m_InputHelper.ClickedArea(new Vector2(0,0), new Vector2(2000,2000)) ||
 			OUYA_HitButton(0))
 			{
 				// Jump straight to maindeveloper logo
 				if (m_PlayerProfileCount == 0)
-					SetNewGameState(290);
+					SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU_PROFILES);
 				else
-					SetNewGameState(200);
+					SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU);
 			}
 			
 			break;
 			
-			case 130:
+			case GlobalDefines.GAMESTATE_LOGO_03:
 			// End?
 			if (Time.time - m_TimeSave > LOGO_SHOW_TIME)
 			{
 				if (m_PlayerProfileCount == 0)
-					SetNewGameState(290);
+					SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU_PROFILES);
 				else
-					SetNewGameState(200);
+					SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU);
 			}
 			else if (m_InputHelper.ClickedArea(new Vector2(0,0), new Vector2(2000,2000)) ||
 			OUYA_HitButton(0))
 			{
 				// Jump straight to maindeveloper logo
 				if (m_PlayerProfileCount == 0)
-					SetNewGameState(290);
+					SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU_PROFILES);
 				else
-					SetNewGameState(200);
+					SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU);
 			}
 			break;
 			
-			case 200:
+			case GlobalDefines.GAMESTATE_MAINMENU:
 			// Button Actions
 			if (m_MainMenu_Button02.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 			 OUYA_HitButton(0))
-				SetNewGameState(250);
+				SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU_PLAY);
 			
 			if (m_MainMenu_Button03.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 			 OUYA_HitButton(1))
-				SetNewGameState(260);
+				SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU_OPTIONS);
 			
 			if (m_MainMenu_Button04.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 			 OUYA_HitButton(2))
-				SetNewGameState(270);
+				SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU_TROPHIES);
 			
 			if (m_MainMenu_Button05.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 			 OUYA_HitButton(3))
-				SetNewGameState(280);
+				SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU_CREDITS);
 			
 			if (m_ChangePlayerClicker.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 			OUYA_HitButton(4))
-				SetNewGameState(290);
+				SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU_PROFILES);
 			
 			if (InputHelper.AndroidBackButtonHit())
 			{
@@ -574,7 +574,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			// Skip others
 			break;
 			
-			case 290:
+			case GlobalDefines.GAMESTATE_MAINMENU_PROFILES:
 			if(m_ProfileCreatingNew)
 			{
 				UpdateNewPlayer();
@@ -612,7 +612,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 					 OUYA_HitButton(2))
 					{
 						m_PlayerProfileActiveIdx = m_ProfileChosen;
-						SetNewGameState(200);
+						SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU);
 					}
 					else if (m_Profile_ButtonCancel.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 					 InputHelper.AndroidBackButtonHit() ||
@@ -625,7 +625,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 							m_PlayerProfileActiveIdx = 0;
 						}
 						
-						SetNewGameState(200);
+						SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU);
 					}
 					else if (m_OUYACursorIdx >= 10)
 					{
@@ -651,7 +651,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 
 			break;
 			
-			case 260:
+			case GlobalDefines.GAMESTATE_MAINMENU_OPTIONS:
 			// Button Actions
 			if (m_MainMenu_Button02.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 			 OUYA_HitButton(0))
@@ -698,28 +698,28 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			if (m_MainMenu_Button04.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 			 OUYA_HitButton(2))
 			{
-				SetNewGameState(262);
+				SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU_OPTIONS_LANGUAGE);
 			}
 			
 			if (m_MainMenu_Button05.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 			 InputHelper.AndroidBackButtonHit() ||
 			 m_InputHelper.ControllerButtonBack(0) ||
 			 OUYA_HitButton(3))
-				SetNewGameState(200);
+				SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU);
 			
 			if (m_ChangePlayerClicker.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 			OUYA_HitButton(4))
-				SetNewGameState(290);
+				SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU_PROFILES);
 			
 			
 			break;
 			
-			case 270:
+			case GlobalDefines.GAMESTATE_MAINMENU_TROPHIES:
 			if (m_Trophies_Button.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 			InputHelper.AndroidBackButtonHit() ||
 			m_InputHelper.ControllerButtonBack(0) ||
 			 OUYA_HitButton(9))
-				SetNewGameState(200);
+				SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU);
 			else
 			{
 				for (int i = 0; i < 15; ++i)
@@ -734,12 +734,12 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			}
 			break;
 			
-			case 280:
+			case GlobalDefines.GAMESTATE_MAINMENU_CREDITS:
 			if (m_Credits_Button.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 			InputHelper.AndroidBackButtonHit() ||
 			m_InputHelper.ControllerButtonBack(0) ||
 				OUYA_HitButton(0))
-				SetNewGameState(200);
+				SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU);
 			break;
 			
 			case 295:
@@ -756,7 +756,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			OUYA_HitButton (1))
 			{
 				// MissedHit
-				SetNewGameState(200);
+				SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU);
 			}
 			
 			break;
@@ -775,7 +775,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			if (m_PurchaseSuccessPopUp.transform.FindChild("PurchaseSuccess_Button_01").GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 			OUYA_HitButton (0))
 			{
-				SetNewGameState(200);
+				SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU);
 			}
 			
 			break;
@@ -784,20 +784,20 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			if (m_PurchaseFailedPopUp.transform.FindChild("PurchaseFailed_Button_01").GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 			OUYA_HitButton (0))
 			{
-				SetNewGameState(200);
+				SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU);
 			}
 			
 			break;
 			
-			case 620:
+			case GlobalDefines.GAMESTATE_PUZZLEMODE_FINISHED:
 			if (m_PuzzleFinished_Button.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 			InputHelper.AndroidBackButtonHit() ||
 			m_InputHelper.ControllerButtonBack(0) ||
 			OUYA_HitButton(0))
-					SetNewGameState(200);
+					SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU);
 			break;
 			
-			case 262:
+			case GlobalDefines.GAMESTATE_MAINMENU_OPTIONS_LANGUAGE:
 			if (m_OUYACursorIdx == 0)
 			{
 				m_Language_HighlightButton01.renderer.enabled = true;
@@ -840,82 +840,82 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			}
 			if (OUYA_HitButton(0))
 			{
-				CurrentPlayerProfile().SetLanguage(6000);
-				SetNewGameState(260);
+				CurrentPlayerProfile().SetLanguage(GlobalDefines.LANGUAGE_ENGLISH);
+				SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU_OPTIONS);
 			}
 			if (OUYA_HitButton(1))
 			{
-				CurrentPlayerProfile().SetLanguage(6004);
-				SetNewGameState(260);
+				CurrentPlayerProfile().SetLanguage(GlobalDefines.LANGUAGE_FRENCH);
+				SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU_OPTIONS);
 			}
 			if (OUYA_HitButton(2))
 			{
-				CurrentPlayerProfile().SetLanguage(6001);
-				SetNewGameState(260);
+				CurrentPlayerProfile().SetLanguage(GlobalDefines.LANGUAGE_DEUTSCH);
+				SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU_OPTIONS);
 			}
 			if (OUYA_HitButton(3))
 			{
-				CurrentPlayerProfile().SetLanguage(6003);
-				SetNewGameState(260);
+				CurrentPlayerProfile().SetLanguage(GlobalDefines.LANGUAGE_ITALIAN);
+				SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU_OPTIONS);
 			}
 			if (OUYA_HitButton(4))
 			{
-				CurrentPlayerProfile().SetLanguage(6002);
-				SetNewGameState(260);
+				CurrentPlayerProfile().SetLanguage(GlobalDefines.LANGUAGE_MAGYAR);
+				SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU_OPTIONS);
 			}
 			if (InputHelper.AndroidBackButtonHit() ||
 			m_InputHelper.ControllerButtonBack(0))
-				SetNewGameState(260);
+				SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU_OPTIONS);
 			
 			// Prevent LOKA trade rename problems
 			UpdateAllTextfieldTexts();
 			
 			break;
 			
-			case 250:
+			case GlobalDefines.GAMESTATE_MAINMENU_PLAY:
 			// Button Actions
 			if (m_MainMenu_Button01.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 			 OUYA_HitButton(0))
 			{
 				// This is Time-Attacking Story Run
 				m_InTimeMode = true;
-				SetNewGameState(300);
+				SetNewGameState(GlobalDefines.GAMESTATE_STORYMODE);
 			}
 			if (m_MainMenu_Button02.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 			 OUYA_HitButton(1))
 			{
 				// Non-Time Attacking Run
 				m_InTimeMode = false;
-				SetNewGameState(300);
+				SetNewGameState(GlobalDefines.GAMESTATE_STORYMODE);
 			}
 			if (m_MainMenu_Button03.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 			 OUYA_HitButton(2))
 			{
 				// This is Time-Attacking Arcade Run
 				m_InTimeMode = true;
-				SetNewGameState(500);
+				SetNewGameState(GlobalDefines.GAMESTATE_ARCADEMODE_START);
 			}
 			if (m_MainMenu_Button04.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 			 OUYA_HitButton(3))
 			{
 				// Non-Time Attacking Puzzle Run
 				m_InTimeMode = false;
-				SetNewGameState(600);
+				SetNewGameState(GlobalDefines.GAMESTATE_PUZZLEMODE_START);
 			}
 			if (m_MainMenu_Button05.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 			 InputHelper.AndroidBackButtonHit() ||
 			 m_InputHelper.ControllerButtonBack(0) ||
 			 OUYA_HitButton (4))
-				SetNewGameState(200);
+				SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU);
 			
 			if (m_ChangePlayerClicker.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 			OUYA_HitButton (5))
-				SetNewGameState(290);
+				SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU_PROFILES);
 			
 			break;
 			
-			case 300:
-			case 310:
+			case GlobalDefines.GAMESTATE_STORYMODE:
+			case GlobalDefines.GAMESTATE_STORYMODE_ONGOING:
 
 			// Is Subtitle?
 			if(m_CurrentStoryScene.IsSubtitleUsed())
@@ -923,8 +923,8 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 				if (m_Subtitle_Button.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 					OUYA_HitButton(0))
 				{
-					m_CurrentStoryScene.RegisterPlayerInput(5001);
-					SetNewGameState(310);
+					m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_SUB_NEXT);
+					SetNewGameState(GlobalDefines.GAMESTATE_STORYMODE_ONGOING);
 					return;
 				}
 			}
@@ -952,8 +952,8 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 						{
 							if (hsCount == 1)
 							{
-								m_CurrentStoryScene.RegisterPlayerInput(5002);
-								SetNewGameState(310);
+								m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_HOTSPOT_0);
+								SetNewGameState(GlobalDefines.GAMESTATE_STORYMODE_ONGOING);
 								return;
 							}
 							else
@@ -961,26 +961,26 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 								switch (CurrentPlayerProfile().GetFinishedCorridors())
 								{
 								case 0:
-									m_CurrentStoryScene.RegisterPlayerInput(5002);
+									m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_HOTSPOT_0);
 									break;
 								case 1:
-									m_CurrentStoryScene.RegisterPlayerInput(5003);
+									m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_HOTSPOT_1);
 									break;
 								case 2:
-									m_CurrentStoryScene.RegisterPlayerInput(5004);
+									m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_HOTSPOT_2);
 									break;
 								case 3:
-									m_CurrentStoryScene.RegisterPlayerInput(5005);
+									m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_HOTSPOT_3);
 									break;
 								case 4:
-									m_CurrentStoryScene.RegisterPlayerInput(5006);
+									m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_HOTSPOT_4);
 									break;
 								case 5:
-									m_CurrentStoryScene.RegisterPlayerInput(5007);
+									m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_HOTSPOT_5);
 									break;
 								}
 								
-								SetNewGameState(310);
+								SetNewGameState(GlobalDefines.GAMESTATE_STORYMODE_ONGOING);
 								return;
 							}
 						}
@@ -996,8 +996,8 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 								case 0:
 								if ((CurrentPlayerProfile().GetClickedCorridors() & 2) <= 0)
 								{
-								 m_CurrentStoryScene.RegisterPlayerInput(5002);
-								 SetNewGameState(310);
+								 m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_HOTSPOT_0);
+								 SetNewGameState(GlobalDefines.GAMESTATE_STORYMODE_ONGOING);
 								 CurrentPlayerProfile().SetClickedCorridors(CurrentPlayerProfile().GetClickedCorridors() + 2);
 								}
 								return;
@@ -1005,40 +1005,40 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 								case 1:
 								if ((CurrentPlayerProfile().GetClickedCorridors() & 4) <= 0)
 								{
-								 m_CurrentStoryScene.RegisterPlayerInput(5003);
-								 SetNewGameState(310);
+								 m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_HOTSPOT_1);
+								 SetNewGameState(GlobalDefines.GAMESTATE_STORYMODE_ONGOING);
 								 CurrentPlayerProfile().SetClickedCorridors(CurrentPlayerProfile().GetClickedCorridors() + 4);
 								}
 								return;
 								case 2:
 								if ((CurrentPlayerProfile().GetClickedCorridors() & 8) <= 0)
 								{
-								 m_CurrentStoryScene.RegisterPlayerInput(5004);
-								 SetNewGameState(310);
+								 m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_HOTSPOT_2);
+								 SetNewGameState(GlobalDefines.GAMESTATE_STORYMODE_ONGOING);
 								 CurrentPlayerProfile().SetClickedCorridors(CurrentPlayerProfile().GetClickedCorridors() + 8);
 								}
 								return;
 								case 3:
 								if ((CurrentPlayerProfile().GetClickedCorridors() & 16) <= 0)
 								{
-								 m_CurrentStoryScene.RegisterPlayerInput(5005);
-								 SetNewGameState(310);
+								 m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_HOTSPOT_3);
+								 SetNewGameState(GlobalDefines.GAMESTATE_STORYMODE_ONGOING);
 								 CurrentPlayerProfile().SetClickedCorridors(CurrentPlayerProfile().GetClickedCorridors() + 16);
 								}
 								return;
 								case 4:
 								if ((CurrentPlayerProfile().GetClickedCorridors() & 32) <= 0)
 								{
-								 m_CurrentStoryScene.RegisterPlayerInput(5006);
-								 SetNewGameState(310);
+								 m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_HOTSPOT_4);
+								 SetNewGameState(GlobalDefines.GAMESTATE_STORYMODE_ONGOING);
 								 CurrentPlayerProfile().SetClickedCorridors(CurrentPlayerProfile().GetClickedCorridors() + 32);
 								}
 								return;
 								case 5:
 								if ((CurrentPlayerProfile().GetClickedCorridors() & 64) <= 0)
 								{
-								 m_CurrentStoryScene.RegisterPlayerInput(5007);
-								 SetNewGameState(310);
+								 m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_HOTSPOT_5);
+								 SetNewGameState(GlobalDefines.GAMESTATE_STORYMODE_ONGOING);
 								 CurrentPlayerProfile().SetClickedCorridors(CurrentPlayerProfile().GetClickedCorridors() + 64);
 								}
 								return;
@@ -1049,26 +1049,26 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 							switch (i)
 							 {
 								case 0:
-								 m_CurrentStoryScene.RegisterPlayerInput(5002);
+								 m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_HOTSPOT_0);
 								 break;
 								case 1:
-								 m_CurrentStoryScene.RegisterPlayerInput(5003);
+								 m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_HOTSPOT_1);
 								 break;
 								case 2:
-								 m_CurrentStoryScene.RegisterPlayerInput(5004);
+								 m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_HOTSPOT_2);
 								 break;
 								case 3:
-								 m_CurrentStoryScene.RegisterPlayerInput(5005);
+								 m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_HOTSPOT_3);
 								 break;
 								case 4:
-								 m_CurrentStoryScene.RegisterPlayerInput(5006);
+								 m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_HOTSPOT_4);
 								 break;
 								case 5:
-								 m_CurrentStoryScene.RegisterPlayerInput(5007);
+								 m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_HOTSPOT_5);
 								 break;
 							 }
 
-							 SetNewGameState(310);
+							 SetNewGameState(GlobalDefines.GAMESTATE_STORYMODE_ONGOING);
 							 return;
 						   }
 						}
@@ -1077,14 +1077,14 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			}
 			
 			// Is there a finger scroll?
-			if (m_CurrentStoryScene.GetLayoutType() == 4003)
+			if (m_CurrentStoryScene.GetLayoutType() == GlobalDefines.STORYSCENE_ONLY_SOUND)
 			{
 				// Lazy var input: we just assume our input
 				// then evaluate where to go
-				m_CurrentStoryScene.RegisterPlayerInput(5009);
+				m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_AUTO);
 
 				// Next Scene!
-				SetNewGameState(310);
+				SetNewGameState(GlobalDefines.GAMESTATE_STORYMODE_ONGOING);
 			}
 			
 			// Uses Tutorial?
@@ -1093,9 +1093,9 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 				if (m_CenterPopUp_Button.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 					OUYA_HitButton(0))
 				{
-					m_CurrentStoryScene.RegisterPlayerInput(5008);
+					m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_TUT_NEXT);
 					// Next! Still Storymode!
-					SetNewGameState(310);
+					SetNewGameState(GlobalDefines.GAMESTATE_STORYMODE_ONGOING);
 				}
 			}
 			
@@ -1105,8 +1105,8 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 				// Did I win?
 				if (m_IngameLogic.CheckGameFinished())
 				{
-					m_CurrentStoryScene.RegisterPlayerInput(5013);
-					SetNewGameState(310);
+					m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_INGAME_FINISH);
+					SetNewGameState(GlobalDefines.GAMESTATE_STORYMODE_ONGOING);
 				}
 				else if (!m_IngameLogic.IsPaused() && !m_IngameLogic.IsTimeUp())
 				{
@@ -1161,17 +1161,17 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 				else if(m_IngameLogic.HasQuit())
 				{
 					// Quitting counts as lost
-					m_CurrentStoryScene.RegisterPlayerInput(5012);
+					m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_INGAME_MENU);
 					
 					// Go back to menu
-					SetNewGameState(200);
+					SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU);
 				}
 			}
 			
 			break;
 			
-			case 600:
-			case 610:
+			case GlobalDefines.GAMESTATE_PUZZLEMODE_START:
+			case GlobalDefines.GAMESTATE_PUZZLEMODE:
 
 			bool showTutorialHit = false;
 			if(m_CurrentStoryScene.UsesTutorial())
@@ -1179,9 +1179,9 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 				if (m_CenterPopUp_Button.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 					OUYA_HitButton(0))
 				{
-					m_CurrentStoryScene.RegisterPlayerInput(5008);
+					m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_TUT_NEXT);
 					// Next Puzzle!
-					SetNewGameState(610);
+					SetNewGameState(GlobalDefines.GAMESTATE_PUZZLEMODE);
 					showTutorialHit = true;
 				}
 			}
@@ -1190,8 +1190,8 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 				// Did I won?
 				if (m_IngameLogic.CheckGameFinished())
 				{
-					m_CurrentStoryScene.RegisterPlayerInput(5013);
-					SetNewGameState(610);
+					m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_INGAME_FINISH);
+					SetNewGameState(GlobalDefines.GAMESTATE_PUZZLEMODE);
 				}
 				else if (!m_IngameLogic.IsPaused() && !m_IngameLogic.IsTimeUp())
 				{
@@ -1244,25 +1244,25 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 				else if (m_IngameLogic.HasQuit())
 				{
 					// Sh*t, I am lost!
-					m_CurrentStoryScene.RegisterPlayerInput(5012);
+					m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_INGAME_MENU);
 
 					// Go back to menu, because this mode is only for the main menu
-					SetNewGameState(200);
+					SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU);
 				}
 			}
 			break;
 			
-			case 500:
-			case 510:
+			case GlobalDefines.GAMESTATE_ARCADEMODE_START:
+			case GlobalDefines.GAMESTATE_ARCADEMODE:
 				bool showTutorial = false;
 				if(m_CurrentStoryScene.UsesTutorial())
 				{
 					if (m_CenterPopUp_Button.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
 						OUYA_HitButton(0))
 					{
-						m_CurrentStoryScene.RegisterPlayerInput(5008);
+						m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_TUT_NEXT);
 						// Next Puzzle!
-						SetNewGameState(510);
+						SetNewGameState(GlobalDefines.GAMESTATE_ARCADEMODE);
 						showTutorial = true;
 					}
 				}
@@ -1280,8 +1280,8 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 					// Did I won?
 					if (m_IngameLogic.CheckGameFinished())
 					{
-						m_CurrentStoryScene.RegisterPlayerInput(5013);
-						SetNewGameState(510);
+						m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_INGAME_FINISH);
+						SetNewGameState(GlobalDefines.GAMESTATE_ARCADEMODE);
 					}
 					else if (!m_IngameLogic.IsPaused() && !m_IngameLogic.IsTimeUp())
 					{
@@ -1318,10 +1318,10 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 					else if (m_IngameLogic.HasQuit())
 					{
 						// Sh*t, I am lost!
-						m_CurrentStoryScene.RegisterPlayerInput(5012);
+						m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_INGAME_MENU);
 
 						// Go back to menu, because this mode is only for the main menu
-						SetNewGameState(200);
+						SetNewGameState(GlobalDefines.GAMESTATE_MAINMENU);
 					}
 				}
 			break;
@@ -1438,9 +1438,9 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 		
 		// When leaving an ingame situation, the ingame logic has to be ended,
 		// otherwise we would end up in broken games.
-		if (m_LastGameState == 310 ||
-		m_LastGameState == 610 ||
-		m_LastGameState == 510)
+		if (m_LastGameState == GlobalDefines.GAMESTATE_STORYMODE_ONGOING ||
+		m_LastGameState == GlobalDefines.GAMESTATE_PUZZLEMODE ||
+		m_LastGameState == GlobalDefines.GAMESTATE_ARCADEMODE)
 		{
 			if (m_IngameLogic.IsIngame())
 			{
@@ -1450,43 +1450,43 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 		
 		switch(m_CurrentGameState)
 		{
-			case 100:
+			case GlobalDefines.GAMESTATE_START:
 			// Menu Loading
 			m_ScreenFader.StartFadingBlackOut();
 			
 			m_SoundManager.UpdatePlayerVolumes(GetPlayerMusicVolume(), GetPlayerSoundVolume(), GetPlayerSoundVolume());
 			m_SoundManager.PlayMusic("MainMenu");
 			
-			m_StartingFinishedCond = 1102;
+			m_StartingFinishedCond = GlobalDefines.START_FINISHED_WHEN_FADED_IN;
 			break;
 			
-			case 110:
+			case GlobalDefines.GAMESTATE_LOGO_01:
 			// Show First Logo
 			GameObject.Find("Logo_01").GetComponent<ScreenFader>().FadeToBlack();
-			m_StartingFinishedCond = 1101;
+			m_StartingFinishedCond = GlobalDefines.START_FINISHED_IMMEDIATELY;
 			m_TimeSave = Time.time;
 			break;
 			
-			case 120:
+			case GlobalDefines.GAMESTATE_LOGO_02:
 			// Show Second Logo
 			GameObject.Find("Logo_02").GetComponent<ScreenFader>().FadeToBlack();
-			m_StartingFinishedCond = 1101;
+			m_StartingFinishedCond = GlobalDefines.START_FINISHED_IMMEDIATELY;
 			m_TimeSave = Time.time;
 			break;
 			
-			case 130:
+			case GlobalDefines.GAMESTATE_LOGO_03:
 			// Show Third Logo
 			GameObject.Find("Logo_03").GetComponent<ScreenFader>().FadeToBlack();
-			m_StartingFinishedCond = 1101;
+			m_StartingFinishedCond = GlobalDefines.START_FINISHED_IMMEDIATELY;
 			m_TimeSave = Time.time;
 			break;
 			
-			case 200:
+			case GlobalDefines.GAMESTATE_MAINMENU:
 			// Was it logos? Need to delete them, because of the webplayer, else they overwrite
 			// the main menu (oO, but working fine in IOS/Android)
-			if (m_LastGameState == 110 ||
-			m_LastGameState == 120 ||
-			m_LastGameState == 130)
+			if (m_LastGameState == GlobalDefines.GAMESTATE_LOGO_01 ||
+			m_LastGameState == GlobalDefines.GAMESTATE_LOGO_02 ||
+			m_LastGameState == GlobalDefines.GAMESTATE_LOGO_03)
 			{
 				m_Logos.KillMe();
 				m_Logos = null;
@@ -1556,7 +1556,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			
 			// So the ending function start is not messing anything up, we set this new case for evaluating when he can go on to transition
 			// due starting case.
-			m_StartingFinishedCond = 1104;
+			m_StartingFinishedCond = GlobalDefines.START_FINISHED_WHEN_SCENE_SCROLLED_IN;
 			
 			// Remove Story Background Things
 			if (GameObject.Find("Background").GetComponent<tk2dSprite>().spriteId != GameObject.Find("Background").GetComponent<tk2dSprite>().GetSpriteIdByName("Nature"))
@@ -1580,7 +1580,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 
 			break;
 			
-			case 290:
+			case GlobalDefines.GAMESTATE_MAINMENU_PROFILES:
 			// Profile Manegment
 			m_ProfileChosen = m_PlayerProfileActiveIdx;
 			m_ProfileCreatingNew = false;
@@ -1620,10 +1620,10 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			
 			// So the ending function start is not messing anything up, we set this new case for evaluating when he can go on to transition
 			// due starting case.
-			m_StartingFinishedCond = 1104;
+			m_StartingFinishedCond = GlobalDefines.START_FINISHED_WHEN_SCENE_SCROLLED_IN;
 			break;
 			
-			case 260:
+			case GlobalDefines.GAMESTATE_MAINMENU_OPTIONS:
 			// Save!
 			SavePlayerProfilesSavegame();
 			
@@ -1697,10 +1697,10 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			
 			// So the ending function start is not messing anything up, we set this new case for evaluating when he can go on to transition
 			// due starting case.
-			m_StartingFinishedCond = 1104;
+			m_StartingFinishedCond = GlobalDefines.START_FINISHED_WHEN_SCENE_SCROLLED_IN;
 			break;
 			
-			case 270:
+			case GlobalDefines.GAMESTATE_MAINMENU_TROPHIES:
 			// Trophy Info
 			// Set Trophy Chosen to default
 			m_Trophy_Chosen = 0;
@@ -1720,21 +1720,21 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			
 			m_TrophiesPopUp.GetComponent<PopUpScroller>().StartFadingIn();
 			
-			m_StartingFinishedCond = 1104;
+			m_StartingFinishedCond = GlobalDefines.START_FINISHED_WHEN_SCENE_SCROLLED_IN;
 			break;
 			
-			case 280:
+			case GlobalDefines.GAMESTATE_MAINMENU_CREDITS:
 			// Credits
 			m_SoundManager.StopVoice();
 			
 			ShowTrophyWon(15);
 			
 			m_CreditsPopUp.GetComponent<PopUpScroller>().StartFadingIn();
-			m_StartingFinishedCond = 1104;
+			m_StartingFinishedCond = GlobalDefines.START_FINISHED_WHEN_SCENE_SCROLLED_IN;
 
 			m_SoundManager.PlayMusic("MainMenu");
 
-			if (m_LastGameState == 310 || m_LastGameState == 300)
+			if (m_LastGameState == GlobalDefines.GAMESTATE_STORYMODE_ONGOING || m_LastGameState == GlobalDefines.GAMESTATE_STORYMODE)
 			{
 				if (GameObject.Find("Background").GetComponent<tk2dSprite>().spriteId != GameObject.Find("Background").GetComponent<tk2dSprite>().GetSpriteIdByName("Nature"))
 				{
@@ -1770,11 +1770,11 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			
 			// So the ending function start is not messing anything up, we set this new case for evaluating when he can go on to transition
 			// due starting case.
-			m_StartingFinishedCond = 1104;
+			m_StartingFinishedCond = GlobalDefines.START_FINISHED_WHEN_SCENE_SCROLLED_IN;
 
 			m_SoundManager.PlayMusic("MainMenu");
 			
-			if (m_LastGameState == 310 || m_LastGameState == 300)
+			if (m_LastGameState == GlobalDefines.GAMESTATE_STORYMODE_ONGOING || m_LastGameState == GlobalDefines.GAMESTATE_STORYMODE)
 			{
 				if (GameObject.Find("Background").GetComponent<tk2dSprite>().spriteId != GameObject.Find("Background").GetComponent<tk2dSprite>().GetSpriteIdByName("Nature"))
 				{
@@ -1796,14 +1796,14 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			// At least fade in
 			m_PurchaseSuccessPopUp.GetComponent<PopUpScroller>().StartFadingIn();
 
-			m_StartingFinishedCond = 1104;
+			m_StartingFinishedCond = GlobalDefines.START_FINISHED_WHEN_SCENE_SCROLLED_IN;
 			break;
 			
 			case 210:
 			// Fail: Show at least
 			m_PurchaseFailedPopUp.GetComponent<PopUpScroller>().StartFadingIn();
 
-			m_StartingFinishedCond = 1104;			
+			m_StartingFinishedCond = GlobalDefines.START_FINISHED_WHEN_SCENE_SCROLLED_IN;			
 			break;
 		
 			case 214:
@@ -1811,18 +1811,18 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			// Show Waiting
 			m_WaitingPopUp.GetComponent<PopUpScroller>().StartFadingIn();
 
-			m_StartingFinishedCond = 1104;			
+			m_StartingFinishedCond = GlobalDefines.START_FINISHED_WHEN_SCENE_SCROLLED_IN;			
 			break;
 			
-			case 620:
+			case GlobalDefines.GAMESTATE_PUZZLEMODE_FINISHED:
 			m_SoundManager.PlayMusic("MainMenu");
 			m_PuzzleFinishedPopUp.GetComponent<PopUpScroller>().StartFadingIn();
 			// So the ending function start is not messing anything up, we set this new case for evaluating when he can go on to transition
 			// due starting case.
-			m_StartingFinishedCond = 1104;
+			m_StartingFinishedCond = GlobalDefines.START_FINISHED_WHEN_SCENE_SCROLLED_IN;
 			break;
 			
-			case 262:
+			case GlobalDefines.GAMESTATE_MAINMENU_OPTIONS_LANGUAGE:
 			// Change Language Menu Stuff here
 			GameObject.Find("Language_Header").GetComponent<tk2dTextMesh>().text = GetLokaElement("Lang");
 			GameObject.Find("Language_Header").GetComponent<tk2dTextMesh>().Commit();
@@ -1833,27 +1833,27 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			m_Language_HighlightButton04.renderer.enabled = false;
 			m_Language_HighlightButton05.renderer.enabled = false;
 			
-			if (CurrentPlayerProfile().GetLanguage() == 6000)
+			if (CurrentPlayerProfile().GetLanguage() == GlobalDefines.LANGUAGE_ENGLISH)
 			{
 				m_OUYACursorIdx = 0;
 				m_Language_HighlightButton01.renderer.enabled = true;
 			}
-			if (CurrentPlayerProfile().GetLanguage() == 6004)
+			if (CurrentPlayerProfile().GetLanguage() == GlobalDefines.LANGUAGE_FRENCH)
 			{
 				m_OUYACursorIdx = 1;
 				m_Language_HighlightButton02.renderer.enabled = true;
 			}
-			if (CurrentPlayerProfile().GetLanguage() == 6001)
+			if (CurrentPlayerProfile().GetLanguage() == GlobalDefines.LANGUAGE_DEUTSCH)
 			{
 				m_OUYACursorIdx = 2;
 				m_Language_HighlightButton03.renderer.enabled = true;
 			}
-			if (CurrentPlayerProfile().GetLanguage() == 6003)
+			if (CurrentPlayerProfile().GetLanguage() == GlobalDefines.LANGUAGE_ITALIAN)
 			{
 				m_OUYACursorIdx = 3;
 				m_Language_HighlightButton04.renderer.enabled = true;
 			}
-			if (CurrentPlayerProfile().GetLanguage() == 6002)
+			if (CurrentPlayerProfile().GetLanguage() == GlobalDefines.LANGUAGE_MAGYAR)
 			{
 				m_OUYACursorIdx = 4;
 				m_Language_HighlightButton05.renderer.enabled = true;
@@ -1863,10 +1863,10 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			
 			// So the ending function start is not messing anything up, we set this new case for evaluating when he can go on to transition
 			// due starting case.
-			m_StartingFinishedCond = 1104;
+			m_StartingFinishedCond = GlobalDefines.START_FINISHED_WHEN_SCENE_SCROLLED_IN;
 			break;
 			
-			case 250:
+			case GlobalDefines.GAMESTATE_MAINMENU_PLAY:
 			m_Level_Text.text = string.Empty;
 			m_Level_Text.Commit();
 			
@@ -1911,10 +1911,10 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 				textMesh.Commit();
 			}
 
-			m_StartingFinishedCond = 1101;
+			m_StartingFinishedCond = GlobalDefines.START_FINISHED_IMMEDIATELY;
 			break;
 			
-			case 300:
+			case GlobalDefines.GAMESTATE_STORYMODE:
 			// Free Loka
 			Resources.UnloadUnusedAssets();
 			
@@ -1937,10 +1937,10 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			// Load Stuff only if there is stuff to load
 			StartCurrentStoryScene();
 			
-			m_StartingFinishedCond = 1103;
+			m_StartingFinishedCond = GlobalDefines.START_FINISHED_WHEN_FADED_IN_AND_SCENE_SCROLLED_IN;
 			break;
 			
-			case 310:
+			case GlobalDefines.GAMESTATE_STORYMODE_ONGOING:
 			// Swap Copies
 			m_LastStoryScene = m_CurrentStoryScene;
 			m_CurrentStoryScene = m_NextStoryScene;
@@ -1951,11 +1951,11 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			// Need to start, because the old one is finished now
 			StartCurrentStoryScene();
 			
-			m_StartingFinishedCond = 1103;
+			m_StartingFinishedCond = GlobalDefines.START_FINISHED_WHEN_FADED_IN_AND_SCENE_SCROLLED_IN;
 			
 			break;
 			
-			case 600:
+			case GlobalDefines.GAMESTATE_PUZZLEMODE_START:
 			// Free Loka
 			Resources.UnloadUnusedAssets();
 			
@@ -1977,11 +1977,11 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			GameObject.Find("Center_Text").GetComponent<tk2dTextMesh>().Commit();
 			m_CenterPopUp.GetComponent<PopUpScroller>().StartFadingIn();
 			
-			m_StartingFinishedCond = 1104;
+			m_StartingFinishedCond = GlobalDefines.START_FINISHED_WHEN_SCENE_SCROLLED_IN;
 			
 			break;
 			
-			case 610:
+			case GlobalDefines.GAMESTATE_PUZZLEMODE:
 			// Set Level for Profile
 			m_Level_Text.text = GetIngameLokaElement("Level") + " " + (CurrentPlayerProfile().GetPuzzlesFinished() + 1);
 			m_Level_Text.Commit();
@@ -2001,11 +2001,11 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			
 			// So the ending function start is not messing anything up, we set this new case for evaluating when he can go on to transition
 			// due starting case.
-			m_StartingFinishedCond = 1104;			
+			m_StartingFinishedCond = GlobalDefines.START_FINISHED_WHEN_SCENE_SCROLLED_IN;			
 
 			break;
 			
-			case 500:
+			case GlobalDefines.GAMESTATE_ARCADEMODE_START:
 			// Free Loka
 			Resources.UnloadUnusedAssets();
 			
@@ -2027,11 +2027,11 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			GameObject.Find("Center_Text").GetComponent<tk2dTextMesh>().Commit();
 			m_CenterPopUp.GetComponent<PopUpScroller>().StartFadingIn();
 			
-			m_StartingFinishedCond = 1104;
+			m_StartingFinishedCond = GlobalDefines.START_FINISHED_WHEN_SCENE_SCROLLED_IN;
 			
 			break;
 			
-			case 510:
+			case GlobalDefines.GAMESTATE_ARCADEMODE:
 			m_SoundManager.PlayMusic("Arcade");
 			
 			// Set Level for Profile
@@ -2049,7 +2049,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 						
 			// So the ending function start is not messing anything up, we set this new case for evaluating when he can go on to transition
 			// due starting case.
-			m_StartingFinishedCond = 1104;
+			m_StartingFinishedCond = GlobalDefines.START_FINISHED_WHEN_SCENE_SCROLLED_IN;
 			break;
 		}
 	}
@@ -2066,9 +2066,9 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 		m_StartingCurrentState = false;
 			
 		// Free Memory, if we want to leave every Story context
-		if (m_NextGameState == 300 ||
-		m_NextGameState == 600 ||
-		m_NextGameState == 500)
+		if (m_NextGameState == GlobalDefines.GAMESTATE_STORYMODE ||
+		m_NextGameState == GlobalDefines.GAMESTATE_PUZZLEMODE_START ||
+		m_NextGameState == GlobalDefines.GAMESTATE_ARCADEMODE_START)
 		{
 			// Create new Objects for DestroyObject can work better
 			m_CurrentStoryScene = new StoryScene(this);
@@ -2078,126 +2078,126 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 		
 		switch(m_CurrentGameState)
 		{
-			case 100:
+			case GlobalDefines.GAMESTATE_START:
 			// Menu Starting
-			m_EndingFinishedCond = 1002;
+			m_EndingFinishedCond = GlobalDefines.FINISHED_IMMEDIATELY;
 			break;
 			
-			case 110:
+			case GlobalDefines.GAMESTATE_LOGO_01:
 			// Show First Logo
 			GameObject.Find("Logo_01").GetComponent<ScreenFader>().StartFadingBlackOut();
-			m_EndingFinishedCond = 1002;
+			m_EndingFinishedCond = GlobalDefines.FINISHED_IMMEDIATELY;
 			break;
 			
-			case 120:
+			case GlobalDefines.GAMESTATE_LOGO_02:
 			// Show Second Logo
 			GameObject.Find("Logo_02").GetComponent<ScreenFader>().StartFadingBlackOut();
-			m_EndingFinishedCond = 1002;
+			m_EndingFinishedCond = GlobalDefines.FINISHED_IMMEDIATELY;
 			break;
 			
-			case 130:
+			case GlobalDefines.GAMESTATE_LOGO_03:
 			// Show Third Logo
 			GameObject.Find("Logo_03").GetComponent<ScreenFader>().StartFadingBlackOut();
-			m_EndingFinishedCond = 1002;
+			m_EndingFinishedCond = GlobalDefines.FINISHED_IMMEDIATELY;
 			break;
 			
-			case 200:
+			case GlobalDefines.GAMESTATE_MAINMENU:
 			// Main Menu Closed
-			if (m_NextGameState == 270 ||
-			m_NextGameState == 280 ||
-			m_NextGameState == 290 ||
+			if (m_NextGameState == GlobalDefines.GAMESTATE_MAINMENU_TROPHIES ||
+			m_NextGameState == GlobalDefines.GAMESTATE_MAINMENU_CREDITS ||
+			m_NextGameState == GlobalDefines.GAMESTATE_MAINMENU_PROFILES ||
 			m_NextGameState == 295
 				)
 			{
 				m_MainMenuPopUp.GetComponent<PopUpScroller>().StartFadingOut();
 				m_ChangePlayerClicker.GetComponent<PopUpScroller>().StartFadingOut();
-				m_EndingFinishedCond = 1004;
+				m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_SCROLLED_OUT;
 			}
 			else
 			{
-				m_EndingFinishedCond = 1002;
+				m_EndingFinishedCond = GlobalDefines.FINISHED_IMMEDIATELY;
 			}
 			break;
 			
-			case 290:
+			case GlobalDefines.GAMESTATE_MAINMENU_PROFILES:
 			// Profile Management
 			m_ProfilePopUp.GetComponent<PopUpScroller>().StartFadingOut();
-			m_EndingFinishedCond = 1004;
+			m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_SCROLLED_OUT;
 			break;
 			
-			case 260:
+			case GlobalDefines.GAMESTATE_MAINMENU_OPTIONS:
 			// Main Menu Closed
-			if (m_NextGameState == 262 ||
-			m_NextGameState == 290)
+			if (m_NextGameState == GlobalDefines.GAMESTATE_MAINMENU_OPTIONS_LANGUAGE ||
+			m_NextGameState == GlobalDefines.GAMESTATE_MAINMENU_PROFILES)
 			{
 				m_MainMenuPopUp.GetComponent<PopUpScroller>().StartFadingOut();
 				m_ChangePlayerClicker.GetComponent<PopUpScroller>().StartFadingOut();
-				m_EndingFinishedCond = 1004;
+				m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_SCROLLED_OUT;
 			}
 			else
 			{
-				m_EndingFinishedCond = 1002;
+				m_EndingFinishedCond = GlobalDefines.FINISHED_IMMEDIATELY;
 			}
 			break;
 
-			case 270:
+			case GlobalDefines.GAMESTATE_MAINMENU_TROPHIES:
 			// Trophies
 			m_TrophiesPopUp.GetComponent<PopUpScroller>().StartFadingOut();
-			m_EndingFinishedCond = 1004;
+			m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_SCROLLED_OUT;
 			break;
 			
-			case 280:
+			case GlobalDefines.GAMESTATE_MAINMENU_CREDITS:
 			// Credits
 			m_CreditsPopUp.GetComponent<PopUpScroller>().StartFadingOut();
-			m_EndingFinishedCond = 1004;
+			m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_SCROLLED_OUT;
 			break;
 			
 			case 295:
 			// Purchase Screen
 			m_FullVersionPopUp.GetComponent<PopUpScroller>().StartFadingOut();
-			m_EndingFinishedCond = 1004;
+			m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_SCROLLED_OUT;
 			break;
 			
 			case 214:
 			case 216:
 			// Remove Waiting Screen
 			m_WaitingPopUp.GetComponent<PopUpScroller>().StartFadingOut();
-			m_EndingFinishedCond = 1004;
+			m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_SCROLLED_OUT;
 			break;
 			
 			case 212:
 			// Remove Purchase Success Screen
 			m_PurchaseSuccessPopUp.GetComponent<PopUpScroller>().StartFadingOut();
-			m_EndingFinishedCond = 1004;
+			m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_SCROLLED_OUT;
 			break;
 			
 			case 210:
 			// Remove Purchase Failed
 			m_PurchaseFailedPopUp.GetComponent<PopUpScroller>().StartFadingOut();
-			m_EndingFinishedCond = 1004;
+			m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_SCROLLED_OUT;
 			break;
 			
-			case 620:
+			case GlobalDefines.GAMESTATE_PUZZLEMODE_FINISHED:
 			// Remove Puzzle Finished
 			m_PuzzleFinishedPopUp.GetComponent<PopUpScroller>().StartFadingOut();
-			m_EndingFinishedCond = 1004;
+			m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_SCROLLED_OUT;
 			break;
 			
-			case 262:
+			case GlobalDefines.GAMESTATE_MAINMENU_OPTIONS_LANGUAGE:
 			// Change Language Menu
 			m_LanguagePopUp.GetComponent<PopUpScroller>().StartFadingOut();
-			m_EndingFinishedCond = 1004;
+			m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_SCROLLED_OUT;
 			break;
 			
-			case 250:
+			case GlobalDefines.GAMESTATE_MAINMENU_PLAY:
 			// Arcade, Puzzle, or Main Menu
-			if (m_NextGameState == 290 ||
+			if (m_NextGameState == GlobalDefines.GAMESTATE_MAINMENU_PROFILES ||
 			m_NextGameState == 295
 				)
 			{
 				m_MainMenuPopUp.GetComponent<PopUpScroller>().StartFadingOut();
 				m_ChangePlayerClicker.GetComponent<PopUpScroller>().StartFadingOut();
-				m_EndingFinishedCond = 1004;
+				m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_SCROLLED_OUT;
 			}
 			else if(NextGameStateIsInStoryMode())
 			{
@@ -2205,24 +2205,24 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 				m_ScreenFader.FadeToBlack();
 				m_MainMenuPopUp.GetComponent<PopUpScroller>().StartFadingOut();
 				m_ChangePlayerClicker.GetComponent<PopUpScroller>().StartFadingOut();
-				m_EndingFinishedCond = 1003;
+				m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_FADED_OUT_AND_SCROLLED_OUT;
 			}
 			else if (NextGameStateIsInPuzzleMode())
 			{
 				m_MainMenuPopUp.GetComponent<PopUpScroller>().StartFadingOut();
 				m_ChangePlayerClicker.GetComponent<PopUpScroller>().StartFadingOut();
-				m_EndingFinishedCond = 1004;
+				m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_SCROLLED_OUT;
 			}
 			else if (NextGameStateIsInArcadeMode())
 			{
 				m_MainMenuPopUp.GetComponent<PopUpScroller>().StartFadingOut();
 				m_ChangePlayerClicker.GetComponent<PopUpScroller>().StartFadingOut();
-				m_EndingFinishedCond = 1004;
+				m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_SCROLLED_OUT;
 			}
 			break;
 			
-			case 300:
-			case 310:
+			case GlobalDefines.GAMESTATE_STORYMODE:
+			case GlobalDefines.GAMESTATE_STORYMODE_ONGOING:
 			
 			// Ingame Management
 
@@ -2313,7 +2313,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 					if (m_CurrentStoryScene.NextScene() == "Credits")
 					{
 						// Set NExt State
-						m_NextGameState = 280;
+						m_NextGameState = GlobalDefines.GAMESTATE_MAINMENU_CREDITS;
 						
 						// End Popfeedback all way
 						m_SubtitlePopUp.GetComponent<PopUpScroller>().StartFadingOut();
@@ -2323,7 +2323,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 						
 						// IN ANY CASE set Finish condition.. because its not important here... and so black covering
 						// is not overridden after credits being shown
-						m_EndingFinishedCond = 1003;
+						m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_FADED_OUT_AND_SCROLLED_OUT;
 						SavePlayerProfilesDoneSavegame();
 						break;
 					}
@@ -2352,12 +2352,12 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 				m_ScreenFader.FadeToBlack();
 				// IN ANY CASE set Finish condition.. because its not important here... and so black covering
 				// is not overridden after credits being shown
-				m_EndingFinishedCond = 1003;
+				m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_FADED_OUT_AND_SCROLLED_OUT;
 			}
 			break;
 			
-			case 600:
-			case 610:
+			case GlobalDefines.GAMESTATE_PUZZLEMODE_START:
+			case GlobalDefines.GAMESTATE_PUZZLEMODE:
 
 			// End StoryScene
 			if (NextGameStateIsInPuzzleMode())
@@ -2388,9 +2388,9 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 						m_IngamePopUp.GetComponent<PopUpScroller>().StartFadingOut();
 						
 						// We need to restart, so nothing evil happens
-						m_NextGameState = 620;
+						m_NextGameState = GlobalDefines.GAMESTATE_PUZZLEMODE_FINISHED;
 						
-						m_EndingFinishedCond = 1004;
+						m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_SCROLLED_OUT;
 					}
 					// Else, we have a level that can hold an ingame-condition, that is reset only after
 					// its finished (like undo/reset)
@@ -2451,15 +2451,15 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 				m_IngamePopUp.GetComponent<PopUpScroller>().StartFadingOut();
 				
 				// Story and Subtitle to be removed
-				m_EndingFinishedCond = 1004;
+				m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_SCROLLED_OUT;
 			}
 			
 			
 			
 			break;
 			
-			case 500:
-			case 510:
+			case GlobalDefines.GAMESTATE_ARCADEMODE_START:
+			case GlobalDefines.GAMESTATE_ARCADEMODE:
 
 			// End StoryScene
 			if (NextGameStateIsInArcadeMode())
@@ -2541,7 +2541,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 				m_IngamePopUp.GetComponent<PopUpScroller>().StartFadingOut();
 				
 				// Story and Subtitle to be removed
-				m_EndingFinishedCond = 1004;
+				m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_SCROLLED_OUT;
 			}
 		
 			
@@ -2557,23 +2557,23 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			switch(m_CurrentStoryScene.GetLayoutType())
 			{
 				// Subtitle
-				case 4001:
+				case GlobalDefines.STORYSCENE_SUBS:
 				switch(m_NextStoryScene.GetLayoutType())
 				{
-				case 4001:
+				case GlobalDefines.STORYSCENE_SUBS:
 					// Perfect Alright, everything stays the same
-					m_EndingFinishedCond = 1002;
+					m_EndingFinishedCond = GlobalDefines.FINISHED_IMMEDIATELY;
 					break;
 					
-					case 4002:
-					case 4003:	
-					case 4004:
-					case 4005:
-					case 4006:
+					case GlobalDefines.STORYSCENE_HINTS:
+					case GlobalDefines.STORYSCENE_ONLY_SOUND:	
+					case GlobalDefines.STORYSCENE_HOT_SPOTS:
+					case GlobalDefines.STORYSCENE_TUTORIAL:
+					case GlobalDefines.STORYSCENE_INGAME:
 					// Go to next boxed scene setup
 					m_SubtitlePopUp.GetComponent<PopUpScroller>().StartFadingOut();
 					// Starting is important, or the rules for layout change are out of order
-					m_EndingFinishedCond = 1004;
+					m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_SCROLLED_OUT;
 					break;
 					
 					default:
@@ -2582,22 +2582,22 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 				break;
 
 				// Hint
-				case 4002:
+				case GlobalDefines.STORYSCENE_HINTS:
 				switch(m_NextStoryScene.GetLayoutType())
 				{
-					case 4002: 
+					case GlobalDefines.STORYSCENE_HINTS: 
 					// Perfect Alright, everything stays the same
-					m_EndingFinishedCond = 1002;
+					m_EndingFinishedCond = GlobalDefines.FINISHED_IMMEDIATELY;
 					break;
 					
-					case 4001:
-					case 4003:
-					case 4004:
-					case 4005:
+					case GlobalDefines.STORYSCENE_SUBS:
+					case GlobalDefines.STORYSCENE_ONLY_SOUND:
+					case GlobalDefines.STORYSCENE_HOT_SPOTS:
+					case GlobalDefines.STORYSCENE_TUTORIAL:
 					// Go to next boxed scene setup
 					m_HintPopUp.GetComponent<PopUpScroller>().StartFadingOut();
 					// Starting is important, or the rules for layout change are out of order
-					m_EndingFinishedCond = 1004;
+					m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_SCROLLED_OUT;
 					break;
 				
 					default:
@@ -2606,29 +2606,29 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 				break;
 
 				// Cutscene layout
-				case 4004:
+				case GlobalDefines.STORYSCENE_HOT_SPOTS:
 				// Every GameMode has its own popups anyway here
-				m_EndingFinishedCond = 1002;
+				m_EndingFinishedCond = GlobalDefines.FINISHED_IMMEDIATELY;
 				break;
 				
 				// Finger scroll
-				case 4003:
+				case GlobalDefines.STORYSCENE_ONLY_SOUND:
 				// Every GameMode has its own popups anyway here
-				m_EndingFinishedCond = 1005;
+				m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_SND_ENDS;
 				break;
 				
 				// Box image
-				case 4005:
+				case GlobalDefines.STORYSCENE_TUTORIAL:
 				// Fix for smooth center -> story -> background without trouble and obvious subtitle layout change for the user
 				m_CenterPopUp.GetComponent<PopUpScroller>().StartFadingOut();
-				m_EndingFinishedCond = 1004;
+				m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_SCROLLED_OUT;
 				break;
 				
 				// Ingame
-				case 4006:
+				case GlobalDefines.STORYSCENE_INGAME:
 				m_IngamePopUp.GetComponent<PopUpScroller>().StartFadingOut();
 				// Starting is important, or the rules for layout change are out of order
-				m_EndingFinishedCond = 1004;
+				m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_SCROLLED_OUT;
 				break;
 				
 				default:
@@ -2642,7 +2642,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			m_ScreenFader.FadeToBlack();
 			
 			// Wait for black covering and for every scrolling to be over
-			m_EndingFinishedCond = 1003;
+			m_EndingFinishedCond = GlobalDefines.FINISHED_WHEN_FADED_OUT_AND_SCROLLED_OUT;
 		}
 	}
 	
@@ -2651,14 +2651,14 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 		switch(m_LastGameState)
 		{
 			// Nature
-			case 250:
+			case GlobalDefines.GAMESTATE_MAINMENU_PLAY:
 			DestroyImmediate(GameObject.Find("Nature_Dust"));
 			DestroyImmediate(GameObject.Find("Nature_Sunrays"));
 			break;
 			
 			// Starting Room
 			// Corridor
-			case 300:
+			case GlobalDefines.GAMESTATE_STORYMODE:
 			if(GameObject.Find("StartingRoom_Sunrays") != null)
 			{
 			DestroyImmediate(GameObject.Find("StartingRoom_Sunrays"));
@@ -2674,7 +2674,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			break;
 			
 			// After this is serious stuff, and can be only overwritten, when the ingamemode comes near - not when leaving
-			case 310:
+			case GlobalDefines.GAMESTATE_STORYMODE_ONGOING:
 			switch(m_LastStoryScene.GetBackgroundName())
 			{
 				// Starting Room
@@ -2706,11 +2706,11 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 		// Handle Stuff Cases: End...
 		switch(m_EndingFinishedCond)
 		{
-			case 1002:
+			case GlobalDefines.FINISHED_IMMEDIATELY:
 			// Finish Towards next state imidiatly
 			return true;
 			
-			case 1001:
+			case GlobalDefines.FINISHED_WHEN_FADED_OUT:
 			// Wait for Black View is Over
 			if (m_ScreenFader.IsBlackShown())
 			{
@@ -2718,7 +2718,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			}
 			break;
 			
-			case 1003:
+			case GlobalDefines.FINISHED_WHEN_FADED_OUT_AND_SCROLLED_OUT:
 			// Wait for Black View is Over and Wait until last action is
 			// over (like the tutorial popups or story etc..)
 			if (m_ScreenFader.IsBlackShown() && SceneIsNotScrollingSomewhere())
@@ -2727,7 +2727,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			}
 			break;
 			
-			case 1004:
+			case GlobalDefines.FINISHED_WHEN_SCROLLED_OUT:
 			// Wait until last action is
 			// over (like the tutorial popups or story etc..)
 			if (SceneIsNotScrollingSomewhere())
@@ -2736,7 +2736,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			}
 			break;
 			
-			case 1005:
+			case GlobalDefines.FINISHED_WHEN_SND_ENDS:
 			// Finish Towards next state imidiatly, no screenfader
 			return true;
 		}
@@ -2749,7 +2749,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 		// Handle Stuff Cases: Start...
 		switch(m_StartingFinishedCond)
 		{
-			case 1102:
+			case GlobalDefines.START_FINISHED_WHEN_FADED_IN:
 			// Wait for Black View is Over (removed)
 			if (m_ScreenFader.IsBlackCompletelyGone())
 			{
@@ -2757,11 +2757,11 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			}
 			break;
 			
-			case 1101:
+			case GlobalDefines.START_FINISHED_IMMEDIATELY:
 			// Finish Towards next state imidiatly
 			return true;
 			
-			case 1103:
+			case GlobalDefines.START_FINISHED_WHEN_FADED_IN_AND_SCENE_SCROLLED_IN:
 			// Wait for Black View is Over (removed) and Wait until last action is
 			// over (like the tutorial popups or story etc..)
 			if (m_ScreenFader.IsBlackCompletelyGone() && SceneIsNotScrollingSomewhere())
@@ -2770,7 +2770,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			}
 			break;
 			
-			case 1104:
+			case GlobalDefines.START_FINISHED_WHEN_SCENE_SCROLLED_IN:
 			// Wait until last action is
 			// over (like the tutorial popups or story etc..)
 			if (SceneIsNotScrollingSomewhere())
@@ -2819,27 +2819,27 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			// Code is somewhat clean now, and should be handle probably additions easily
 			switch(m_CurrentStoryScene.GetCharacter())
 			{
-			case 3001:
+			case GlobalDefines.CHARACTER_ADAM_01:
 				m_Subtitle_Character.spriteId = m_Subtitle_Character.GetSpriteIdByName("Adam01");
 				break;
 			
-			case 3002:
+			case GlobalDefines.CHARACTER_ADAM_02:
 				m_Subtitle_Character.spriteId = m_Subtitle_Character.GetSpriteIdByName("Adam02");
 				break;
 			
-			case 3003:
+			case GlobalDefines.CHARACTER_SOPHIE_01:
 				m_Subtitle_Character.spriteId = m_Subtitle_Character.GetSpriteIdByName("Sophie01");
 				break;
 			
-			case 3004:
+			case GlobalDefines.CHARACTER_SOPHIE_02:
 				m_Subtitle_Character.spriteId = m_Subtitle_Character.GetSpriteIdByName("Sophie02");
 				break;
 			
-			case 3005:
+			case GlobalDefines.CHARACTER_SOPHIE_03:
 				m_Subtitle_Character.spriteId = m_Subtitle_Character.GetSpriteIdByName("Sophie03");
 				break;
 			
-			case 3006:
+			case GlobalDefines.CHARACTER_SOPHIE_04:
 				m_Subtitle_Character.spriteId = m_Subtitle_Character.GetSpriteIdByName("Sophie04");
 				break;
 			}
@@ -3079,19 +3079,19 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 	{
 		switch(CurrentPlayerProfile().GetLanguage())
 		{
-			case 6000:
+			case GlobalDefines.LANGUAGE_ENGLISH:
 				return "English/E";
 			
-			case 6001:
+			case GlobalDefines.LANGUAGE_DEUTSCH:
 				return "DE/E";
 
-			case 6004:
+			case GlobalDefines.LANGUAGE_FRENCH:
 				return "FR/E";
 				
-			case 6003:
+			case GlobalDefines.LANGUAGE_ITALIAN:
 			return "IT/E";
 
-			case 6002:
+			case GlobalDefines.LANGUAGE_MAGYAR:
 				return "Magyar/M";
 
 			default:
@@ -3147,7 +3147,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 	private bool NextGameStateIsInStoryMode()
 	{
 		// We use the wonderful, funny, phantasstic and magical range checking!
-		if (m_NextGameState >= 300 && m_NextGameState < 500)
+		if (m_NextGameState >= GlobalDefines.GAMESTATE_STORYMODE && m_NextGameState < GlobalDefines.GAMESTATE_ARCADEMODE_START)
 		{
 			return true;
 		}
@@ -3158,7 +3158,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 	private bool NextGameStateIsInPuzzleMode()
 	{
 		// We use the wonderful, funny, phantasstic and magical range checking!
-		if (m_NextGameState >= 600 && m_NextGameState <= 610)
+		if (m_NextGameState >= GlobalDefines.GAMESTATE_PUZZLEMODE_START && m_NextGameState <= GlobalDefines.GAMESTATE_PUZZLEMODE)
 		{
 			return true;
 		}
@@ -3169,7 +3169,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 	private bool NextGameStateIsInArcadeMode()
 	{
 		// We use the wonderful, funny, phantasstic and magical range checking!
-		if (m_NextGameState >= 500 && m_NextGameState <= 510)
+		if (m_NextGameState >= GlobalDefines.GAMESTATE_ARCADEMODE_START && m_NextGameState <= GlobalDefines.GAMESTATE_ARCADEMODE)
 		{
 			return true;
 		}
@@ -4126,7 +4126,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 		{
 			switch(m_CurrentGameState)
 			{
-			case 270: // TROPHIES
+			case GlobalDefines.GAMESTATE_MAINMENU_TROPHIES: // TROPHIES
 				if (m_OUYACursorIdx == 0 || m_OUYACursorIdx == 1)
 				{
 					m_OUYACursorIdx += 7;
@@ -4141,7 +4141,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 				}
 				break;
 
-			case 290: // PROFILEMENU
+			case GlobalDefines.GAMESTATE_MAINMENU_PROFILES: // PROFILEMENU
 				// Only if no screen with ONLY ONE PURPOUSE was shown
 				if (!m_ProfileDeleting && !m_ProfileCreatingNew && m_PlayerProfileCount > 0)
 				{
@@ -4180,7 +4180,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 		{
 			switch(m_CurrentGameState)
 			{
-			case 270: // TROPHIES
+			case GlobalDefines.GAMESTATE_MAINMENU_TROPHIES: // TROPHIES
 				if (m_OUYACursorIdx == 7 || m_OUYACursorIdx == 8)
 				{
 					m_OUYACursorIdx -= 7;
@@ -4195,7 +4195,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 				}
 				break;
 
-			case 290: // PROFILEMENU
+			case GlobalDefines.GAMESTATE_MAINMENU_PROFILES: // PROFILEMENU
 				// Only if no screen with ONLY ONE PURPOUSE was shown
 				if (!m_ProfileDeleting && !m_ProfileCreatingNew && m_PlayerProfileCount > 0)
 				{
@@ -4238,16 +4238,16 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 		{
 			switch(m_CurrentGameState)
 			{
-			case 200:
-			case 260:
+			case GlobalDefines.GAMESTATE_MAINMENU:
+			case GlobalDefines.GAMESTATE_MAINMENU_OPTIONS:
 				m_OUYACursorIdx = 4;
 				break;
 			
-			case 250:
+			case GlobalDefines.GAMESTATE_MAINMENU_PLAY:
 				m_OUYACursorIdx = 5;
 				break;
 
-			case 290: // PROFILEMENU
+			case GlobalDefines.GAMESTATE_MAINMENU_PROFILES: // PROFILEMENU
 				// PlayerButtons
 				if (!m_ProfileDeleting && !m_ProfileCreatingNew && m_PlayerProfileCount > 0)
 				{
@@ -4267,7 +4267,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 				}
 				break;
 
-			case 270:
+			case GlobalDefines.GAMESTATE_MAINMENU_TROPHIES:
 				if (m_OUYACursorIdx == 1 || m_OUYACursorIdx == 8)
 				{
 					m_OUYACursorIdx--;
@@ -4294,12 +4294,12 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 				break;
 
 			// Right now only for ingame
-			case 300:
-			case 310:
-			case 500:
-			case 510:
-			case 600:
-			case 610:
+			case GlobalDefines.GAMESTATE_STORYMODE:
+			case GlobalDefines.GAMESTATE_STORYMODE_ONGOING:
+			case GlobalDefines.GAMESTATE_ARCADEMODE_START:
+			case GlobalDefines.GAMESTATE_ARCADEMODE:
+			case GlobalDefines.GAMESTATE_PUZZLEMODE_START:
+			case GlobalDefines.GAMESTATE_PUZZLEMODE:
 				if (m_CurrentStoryScene.IsInGame())
 				{
 					if (!m_IngameLogic.IsOUYAIngame())
@@ -4362,16 +4362,16 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 		{
 			switch(m_CurrentGameState)
 			{
-			case 200:
-			case 260:
+			case GlobalDefines.GAMESTATE_MAINMENU:
+			case GlobalDefines.GAMESTATE_MAINMENU_OPTIONS:
 				m_OUYACursorIdx = 3;
 				break;
 			
-			case 250:
+			case GlobalDefines.GAMESTATE_MAINMENU_PLAY:
 				m_OUYACursorIdx = 4;
 				break;
 
-			case 290: // PROFILEMENU
+			case GlobalDefines.GAMESTATE_MAINMENU_PROFILES: // PROFILEMENU
 				// PlayerButtons
 				if (!m_ProfileDeleting && !m_ProfileCreatingNew && m_PlayerProfileCount > 0)
 				{
@@ -4398,7 +4398,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 				}
 				break;
 
-			case 270:
+			case GlobalDefines.GAMESTATE_MAINMENU_TROPHIES:
 				if (m_OUYACursorIdx == 0 || m_OUYACursorIdx == 7)
 				{
 					m_OUYACursorIdx++;
@@ -4418,12 +4418,12 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 				break;
 					
 			// Right now only for ingame
-			case 300:
-			case 310:
-			case 500:
-			case 510:
-			case 600:
-			case 610:
+			case GlobalDefines.GAMESTATE_STORYMODE:
+			case GlobalDefines.GAMESTATE_STORYMODE_ONGOING:
+			case GlobalDefines.GAMESTATE_ARCADEMODE_START:
+			case GlobalDefines.GAMESTATE_ARCADEMODE:
+			case GlobalDefines.GAMESTATE_PUZZLEMODE_START:
+			case GlobalDefines.GAMESTATE_PUZZLEMODE:
 				if (m_CurrentStoryScene.IsInGame())
 				{
 					if (!m_IngameLogic.IsOUYAIngame())
@@ -4488,7 +4488,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 		}
 
 		// TrophiesMenu Cursor
-		if (m_CurrentGameState == 270)
+		if (m_CurrentGameState == GlobalDefines.GAMESTATE_MAINMENU_TROPHIES)
 		{
 			m_OUYACursorIdx = 9;
 		}
@@ -4497,14 +4497,14 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 		switch(m_CurrentGameState)
 		{
 		// Logos: nothing to highlight
-		case 100:
-		case 110:
-		case 120:
-		case 130:
+		case GlobalDefines.GAMESTATE_START:
+		case GlobalDefines.GAMESTATE_LOGO_01:
+		case GlobalDefines.GAMESTATE_LOGO_02:
+		case GlobalDefines.GAMESTATE_LOGO_03:
 			break;
 		
-		case 200:
-		case 260:
+		case GlobalDefines.GAMESTATE_MAINMENU:
+		case GlobalDefines.GAMESTATE_MAINMENU_OPTIONS:
 			m_OUYAButtonHighlight.transform.localScale = new Vector3(1.33f, 1, 1);
 			switch(m_OUYACursorIdx)
 			{
@@ -4535,7 +4535,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			}
 			break;
 		
-		case 250:
+		case GlobalDefines.GAMESTATE_MAINMENU_PLAY:
 		m_OUYAButtonHighlight.transform.localScale = new Vector3(1.33f, 1, 1);
 			switch(m_OUYACursorIdx)
 			{
@@ -4571,7 +4571,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			}
 			break;
 		
-		case 270:
+		case GlobalDefines.GAMESTATE_MAINMENU_TROPHIES:
 			m_OUYAButtonHighlight.transform.localScale = new Vector3(1, 1, 1);
 			if (m_OUYACursorIdx == 9)
 			{
@@ -4585,7 +4585,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			}
 			break;
 
-		case 290:				
+		case GlobalDefines.GAMESTATE_MAINMENU_PROFILES:				
 		m_OUYAButtonHighlight.transform.localScale = new Vector3(1, 1, 1);
 			if (!m_ProfileDeleting)
 			{
@@ -4638,7 +4638,7 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			}
 			break;
 		
-		case 280:
+		case GlobalDefines.GAMESTATE_MAINMENU_CREDITS:
 			m_OUYAButtonHighlight.transform.localScale = new Vector3(1, 1, 1);
 			m_OUYAButtonHighlight.transform.position = m_Credits_Button.transform.position + new Vector3(0, 0, -0.05f);
 			m_OUYAChangePlayerHighlight.transform.position = new Vector3(-1000, 0, 0);
@@ -4671,13 +4671,13 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
             m_OUYAChangePlayerHighlight.transform.position = new Vector3(-1000, 0, 0);
 			break;
 			
-		case 262:
+		case GlobalDefines.GAMESTATE_MAINMENU_OPTIONS_LANGUAGE:
 			m_OUYAButtonHighlight.transform.position = new Vector3(-1000, 0, 0);
 			m_OUYAChangePlayerHighlight.transform.position = new Vector3(-1000, 0, 0);
 			break;
 		
-		case 300:
-		case 310:
+		case GlobalDefines.GAMESTATE_STORYMODE:
+		case GlobalDefines.GAMESTATE_STORYMODE_ONGOING:
 			m_OUYAButtonHighlight.transform.localScale = new Vector3(1, 1, 1);
 			// Default
 			m_OUYAButtonHighlight.transform.position = new Vector3(-1000, 0, 0);
@@ -4788,10 +4788,10 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			}
 			break;
 			
-			case 500:
-			case 510:
-			case 600:
-			case 610:
+			case GlobalDefines.GAMESTATE_ARCADEMODE_START:
+			case GlobalDefines.GAMESTATE_ARCADEMODE:
+			case GlobalDefines.GAMESTATE_PUZZLEMODE_START:
+			case GlobalDefines.GAMESTATE_PUZZLEMODE:
 			m_OUYAButtonHighlight.transform.localScale = new Vector3(1, 1, 1);
 			// Default
 			m_OUYAButtonHighlight.transform.position = new Vector3(-1000, 0, 0);
@@ -5013,22 +5013,22 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 	{
 		switch(m_CurrentGameState)
 		{
-		case 100:
-		case 110:
-		case 120:
-		case 130:
+		case GlobalDefines.GAMESTATE_START:
+		case GlobalDefines.GAMESTATE_LOGO_01:
+		case GlobalDefines.GAMESTATE_LOGO_02:
+		case GlobalDefines.GAMESTATE_LOGO_03:
 		return false;
 		
-		case 200:
-		case 260:
-		case 262:
+		case GlobalDefines.GAMESTATE_MAINMENU:
+		case GlobalDefines.GAMESTATE_MAINMENU_OPTIONS:
+		case GlobalDefines.GAMESTATE_MAINMENU_OPTIONS_LANGUAGE:
 		if(m_OUYACursorIdx != 4)
 		{
 			return true;
 		}
 		break;
 		
-		case 250:
+		case GlobalDefines.GAMESTATE_MAINMENU_PLAY:
 		if(m_OUYACursorIdx != 5)
 		{
 			return true;

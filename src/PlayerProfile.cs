@@ -34,7 +34,7 @@ using UnityEngine;
 			m_MusicOn = true;
 			m_SoundOn = true;
 
-			m_Language = 6000;
+			m_Language = GlobalDefines.LANGUAGE_ENGLISH;
 
 			m_TrophiesWon = new bool[16];
 			for( int i=0; i<16; i++ ) {
@@ -155,7 +155,7 @@ using UnityEngine;
 				// A stored 0, or no key at all, becomes the default 6000, so language 0 cannot be
 				// kept.
 				if( m_Language == 0 ) {
-					m_Language = 6000;
+					m_Language = GlobalDefines.LANGUAGE_ENGLISH;
 				}
 
 				for( int i=0; i<16; i++ ) {
@@ -182,7 +182,7 @@ using UnityEngine;
 			m_MusicOn = true;
 			m_SoundOn = true;
 
-			m_Language = 6000;
+			m_Language = GlobalDefines.LANGUAGE_ENGLISH;
 
 			m_TrophiesWon = new bool[16];
 			for( int i=0; i<16; i++ ) {
