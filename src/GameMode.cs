@@ -403,7 +403,7 @@ public class GameMode
 	{
 		// Objective 5 means a predefined map where MayNewElementsFallIn returns false and
 		// undo/reset is enabled.
-		m_Objective = 5;
+		m_Objective = OBJECTIVE_END_ELEMENTS;
 		m_HasPredefined = true;
 		m_MapName = mapName;
 	}
@@ -424,7 +424,7 @@ public class GameMode
 	{
 		m_InArcadeMode = true;
 		m_ArcadeLevel = arcadeLevel;
-		m_Objective = 7;
+		m_Objective = OBJECTIVE_ALL_MATCHES;
 		m_HasPredefined = false;
 
 		// Scales time and target with the level. For example, with RemainingTime 60, multiplier 10
@@ -626,10 +626,10 @@ public class GameMode
 
 	public bool UndoResetEnabled( )
 	{
-		if( ( m_Objective == 2 )
-			|| ( m_Objective == 3 )
-			|| ( m_Objective == 6 )
-			|| ( m_Objective == 5 ) )
+		if( ( m_Objective == OBJECTIVE_ONLY_ROCKS )
+			|| ( m_Objective == OBJECTIVE_ONLY_SEVENTH )
+			|| ( m_Objective == OBJECTIVE_ONLY_LOCKS )
+			|| ( m_Objective == OBJECTIVE_END_ELEMENTS ) )
 		{
 			return true;
 		}
@@ -647,7 +647,7 @@ public class GameMode
 
 	public bool MayNewElementsFallIn( )
 	{
-		if( m_Objective != 5 )
+		if( m_Objective != OBJECTIVE_END_ELEMENTS )
 		{
 			return true;
 		}

@@ -94,12 +94,12 @@ public class IngameField : MonoBehaviour {
 	void Start () {
 		// The board is indexed [column, row]: 11 columns by 9 rows. Row 0 is the bottom row, and
 		// falling elements move toward lower row indices.
-		m_Elements = new IngameElement[11, 9];
+		m_Elements = new IngameElement[GlobalDefines.NUMBER_OF_COLS, GlobalDefines.NUMBER_OF_ROWS];
 		// These are five undo snapshots of the whole board. m_HistoryIndex counts how many slots
 		// are filled.
-		m_ElementsHistory = new IngameElement[5, 11, 9];
-		m_ElementIsResting = new bool[11, 9];
-		m_WhiteTiles = new bool[11, 9];
+		m_ElementsHistory = new IngameElement[GlobalDefines.NUMBER_OF_UNDOS, GlobalDefines.NUMBER_OF_COLS, GlobalDefines.NUMBER_OF_ROWS];
+		m_ElementIsResting = new bool[GlobalDefines.NUMBER_OF_COLS, GlobalDefines.NUMBER_OF_ROWS];
+		m_WhiteTiles = new bool[GlobalDefines.NUMBER_OF_COLS, GlobalDefines.NUMBER_OF_ROWS];
 		IngameFrame = GameObject.Find ("Ingame_Elements");
 		
 		m_TimeBar = GameObject.Find ("Ingame_TimeBar").GetComponent<ProgressBar>();
@@ -367,7 +367,7 @@ public class IngameField : MonoBehaviour {
 			m_GameManager.ResetOUYAInput();
 		} else if(m_TimesUp) {
 			if(m_TimesUpTextShown) {
-				if(Time.time - m_TimesUpTextTimeSave > 3.0f) {
+				if(Time.time - m_TimesUpTextTimeSave > GlobalDefines.TIME_TO_SHOW_TIMESUP_TEXT) {
 					m_TimesUpText.renderer.enabled = false;
 					m_TimesUpTextShown = false;
 				
@@ -401,7 +401,7 @@ public class IngameField : MonoBehaviour {
 		}
 		// The finish check waits 0.3 seconds after the last settle, so a cascade can still finish
 		// before the result is judged.
-		if(Time.time - m_LastActionTime < 0.3f) {
+		if(Time.time - m_LastActionTime < GlobalDefines.TIME_TO_WAIT_BEFORE_INGAME_FINISHED) {
 			return false;
 		}
 		
@@ -449,7 +449,7 @@ public class IngameField : MonoBehaviour {
 	}
 	
 	private bool IsThereA7thOnBottom() {
-		for(int i = 0; i < 11; i++) {
+		for(int i = 0; i < GlobalDefines.NUMBER_OF_COLS; i++) {
 			if(m_Elements[i,0].GetElementType() == 7) {
 				return true;
 			}
@@ -484,12 +484,12 @@ public class IngameField : MonoBehaviour {
 		// The automatic reshuffle only runs in modes without undo/reset. It fires once nothing is
 		// moving for 0.3 seconds and no swap can make a match.
 		if(!m_CurrentGameMode.UndoResetEnabled()) {
-			if(m_NoMovesTextShown && Time.time - m_NoMovesTextTimeSave > 2.0f) {
+			if(m_NoMovesTextShown && Time.time - m_NoMovesTextTimeSave > GlobalDefines.TIME_TO_SHOW_NO_MOVES_TEXT) {
 				m_NoMovesTextShown = false;
 				m_NoMovesText.renderer.enabled = false;
 			}
 			
-			if(!m_ElementSwappingPossible && Time.time - m_LastActionTime > 0.3f) {
+			if(!m_ElementSwappingPossible && Time.time - m_LastActionTime > GlobalDefines.TIME_TO_WAIT_BEFORE_RESETTING_FIELD) {
 				//Save done points!
 				int savedMatchedElements = m_MatchedElements;
 				int saved7thMatched = m_Matched7thElements;
@@ -514,8 +514,8 @@ public class IngameField : MonoBehaviour {
 		
 		bool elementHasStoppedMoving = false;
 		
-		for(int x = 0; x < 11; x++) {
-			for(int y = 0; y < 9; y++) {
+		for(int x = 0; x < GlobalDefines.NUMBER_OF_COLS; x++) {
+			for(int y = 0; y < GlobalDefines.NUMBER_OF_ROWS; y++) {
 				if(!m_Elements[x,y].IsResting()) {
 					m_InputAllowed = false;
 				}
@@ -534,8 +534,8 @@ public class IngameField : MonoBehaviour {
 			
 			// The resting snapshot is re-taken after resolution. Otherwise elements that started
 			// falling during resolution would be compared against stale state next frame.
-			for(int x = 0; x < 11; x++) {
-				for(int y = 0; y < 9; y++) {
+			for(int x = 0; x < GlobalDefines.NUMBER_OF_COLS; x++) {
+				for(int y = 0; y < GlobalDefines.NUMBER_OF_ROWS; y++) {
 					m_ElementIsResting[x,y] = m_Elements[x,y].IsResting();
 				}
 			}
@@ -562,8 +562,8 @@ public class IngameField : MonoBehaviour {
 	}
 	
 	public void MakeReset() {
-		for(int x = 0; x < 11; x++) {
-			for(int y = 0; y < 9; y++) {
+		for(int x = 0; x < GlobalDefines.NUMBER_OF_COLS; x++) {
+			for(int y = 0; y < GlobalDefines.NUMBER_OF_ROWS; y++) {
 				// Every element object is destroyed before CreateField builds a fresh board.
 				DestroyImmediate(m_Elements[x, y].gameObject);
 			}
@@ -588,8 +588,8 @@ public class IngameField : MonoBehaviour {
 			// does not destroy it too.
 			m_ChosenHighlighter.transform.parent = GameObject.Find ("Ingame_Elements").transform;
 			
-			for(int x = 0; x < 11; x++) {
-				for(int y = 0; y < 9; y++) {
+			for(int x = 0; x < GlobalDefines.NUMBER_OF_COLS; x++) {
+				for(int y = 0; y < GlobalDefines.NUMBER_OF_ROWS; y++) {
 					DestroyImmediate(m_Elements[x, y].gameObject);
 					
 					GameObject newIngameElement = (GameObject) GameObject.Instantiate(ElementPrefab);
@@ -598,7 +598,7 @@ public class IngameField : MonoBehaviour {
 					// Cell positions are 68 units apart, centred on the frame. Column 0 sits at x
 					// -340 and column 10 at +340; row 0 at y -272 and row 8 at +272. The z offset
 					// x*y orders the overlap.
-					newIngameElement.transform.localPosition = new Vector3((float) (-340 + 68 * x), (float) (-272 + 68 * y), 0.001f * (x*y));
+					newIngameElement.transform.localPosition = new Vector3(GlobalDefines.FIRST_COL_X_POS + GlobalDefines.COL_SPACING * x, GlobalDefines.FIRST_ROW_Y_POS + GlobalDefines.ROW_SPACING * y, 0.001f * (x*y));
 					
 					newIngameElement.GetComponent<IngameElement>().MakeCopyFrom(m_ElementsHistory[m_HistoryIndex - 1, x, y]);
 				
@@ -627,9 +627,9 @@ public class IngameField : MonoBehaviour {
 	private void SaveSnapshotToHistory() {
 		// The history holds five slots. Once it is full, the oldest slot is dropped by shifting
 		// slots 1 to 4 down, and the newest state goes into slot 4.
-		if(m_HistoryIndex < 5) {
-			for(int x = 0; x < 11; x++) {
-				for(int y = 0; y < 9; y++) {
+		if(m_HistoryIndex < GlobalDefines.NUMBER_OF_UNDOS) {
+			for(int x = 0; x < GlobalDefines.NUMBER_OF_COLS; x++) {
+				for(int y = 0; y < GlobalDefines.NUMBER_OF_ROWS; y++) {
 					m_ElementsHistory[m_HistoryIndex, x, y] = m_Elements[x, y].Clone();
 				}
 			}
@@ -637,15 +637,15 @@ public class IngameField : MonoBehaviour {
 			++m_HistoryIndex;
 		} else {
 			for(int i = 0; i < 4; i++) {
-				for(int x = 0; x < 11; x++) {
-					for(int y = 0; y < 9; y++) {
+				for(int x = 0; x < GlobalDefines.NUMBER_OF_COLS; x++) {
+					for(int y = 0; y < GlobalDefines.NUMBER_OF_ROWS; y++) {
 						m_ElementsHistory[i, x, y] = m_ElementsHistory[i+1, x, y];
 					}
 				}
 			}
 			
-			for(int x = 0; x < 11; x++) {
-				for(int y = 0; y < 9; y++) {
+			for(int x = 0; x < GlobalDefines.NUMBER_OF_COLS; x++) {
+				for(int y = 0; y < GlobalDefines.NUMBER_OF_ROWS; y++) {
 					m_ElementsHistory[m_HistoryIndex-1, x, y] = m_Elements[x, y].Clone();
 				}
 			}
@@ -662,16 +662,16 @@ public class IngameField : MonoBehaviour {
 		int newElems = 0;
 		int newSevenths = 0;
 
-		bool[,] isExploding = new bool[11, 9];
-		bool[,] isShocked = new bool[11, 9];
+		bool[,] isExploding = new bool[GlobalDefines.NUMBER_OF_COLS, GlobalDefines.NUMBER_OF_ROWS];
+		bool[,] isShocked = new bool[GlobalDefines.NUMBER_OF_COLS, GlobalDefines.NUMBER_OF_ROWS];
 		
 		bool red = false;
 		bool green = false;
 		bool blue = false;
 		bool orange = false;
 		
-		for(int yClear = 0; yClear < 11; yClear++) {
-			for(int xClear = 0; xClear < 9; xClear++) {
+		for(int yClear = 0; yClear < GlobalDefines.NUMBER_OF_COLS; yClear++) {
+			for(int xClear = 0; xClear < GlobalDefines.NUMBER_OF_ROWS; xClear++) {
 				isExploding[yClear, xClear] = false;
 				isShocked[yClear, xClear] = false;
 			}
@@ -681,8 +681,8 @@ public class IngameField : MonoBehaviour {
 		//X-Axis
 		/////////
 		
-		for(int y = 0; y < 11; ++y) {
-			for(int x = 0; x < 9; ++x) {
+		for(int y = 0; y < GlobalDefines.NUMBER_OF_COLS; ++y) {
+			for(int x = 0; x < GlobalDefines.NUMBER_OF_ROWS; ++x) {
 				int horzCount = 1;
 				// Empty (0), type 10 and type 12 cells never start a match. Cells still in motion
 				// are skipped so that moving elements do not match.
@@ -704,7 +704,7 @@ public class IngameField : MonoBehaviour {
 					}
 					//check left
 					for(int left = 1; left < 3; left++) {
-						if(y + left < 11) {
+						if(y + left < GlobalDefines.NUMBER_OF_COLS) {
 							if(m_Elements[y+left, x].IsResting() && m_Elements[y + left, x].GetElementType() != 0 && m_Elements[y + left, x].GetElementType() == m_Elements[y, x].GetElementType()) {
 								horzCount++;
 								exploding[2 + left] = true;
@@ -861,7 +861,7 @@ public class IngameField : MonoBehaviour {
 								break;
 							// Type 14 clears every row of this column.
 							case 14:
-								for(int sh = 0; sh < 11; sh++) {
+								for(int sh = 0; sh < GlobalDefines.NUMBER_OF_COLS; sh++) {
 									isExploding[sh, x] = true;
 								}
 								break;
@@ -917,7 +917,7 @@ public class IngameField : MonoBehaviour {
 						}
 					}
 					for(int left = 1; left < 3; left++) {
-						if(x + left < 9) {
+						if(x + left < GlobalDefines.NUMBER_OF_ROWS) {
 							if(m_Elements[y, x + left].IsResting() && m_Elements[y, x + left].GetElementType() != 0 && m_Elements[y, x + left].GetElementType() == m_Elements[y, x].GetElementType()) {
 								horzCount++;
 								exploding[2 + left] = true;
@@ -1060,7 +1060,7 @@ public class IngameField : MonoBehaviour {
 								break;
 							case 14:
 								// Along rows, type 14 clears every column of this row.
-								for(int sh = 0; sh < 9; sh++) {
+								for(int sh = 0; sh < GlobalDefines.NUMBER_OF_ROWS; sh++) {
 									isExploding[y, sh] = true;
 								}
 								break;
@@ -1102,8 +1102,8 @@ public class IngameField : MonoBehaviour {
 			}
 		}
 		
-		for(int y = 0; y < 11; ++y) {
-			for(int x = 0; x < 9; ++x) {
+		for(int y = 0; y < GlobalDefines.NUMBER_OF_COLS; ++y) {
+			for(int x = 0; x < GlobalDefines.NUMBER_OF_ROWS; ++x) {
 				// The colour flags map type 20 to type 2, type 19 to type 1, type 18 to type 4,
 				// and type 21 to type 6.
 				if((blue) && m_Elements[y,x].GetElementType() == 2) {
@@ -1163,9 +1163,9 @@ public class IngameField : MonoBehaviour {
 			}
 		}
 		
-		for(int y = 0; y < 11; ++y) {
+		for(int y = 0; y < GlobalDefines.NUMBER_OF_COLS; ++y) {
 			int missingBlanks = 0;
-			for(int x = 0; x < 9; ++x) {
+			for(int x = 0; x < GlobalDefines.NUMBER_OF_ROWS; ++x) {
 				if(isExploding[y, x]) {
 					++missingBlanks;
 				}
@@ -1204,8 +1204,8 @@ public class IngameField : MonoBehaviour {
 	/// and the hint cell; if none is found, swapping is marked impossible.
 	/// </summary>
 	private bool UpdateElementsThatMayBeSwapped() {
-		for(int x = 0; x < 11; x++) {
-			for(int y = 0; y < 9; y++) {
+		for(int x = 0; x < GlobalDefines.NUMBER_OF_COLS; x++) {
+			for(int y = 0; y < GlobalDefines.NUMBER_OF_ROWS; y++) {
 				if(x + 2 <= 10) {
 					//Horizontal
 					ArrayList typesUntilNow = new ArrayList();
@@ -1292,7 +1292,7 @@ public class IngameField : MonoBehaviour {
 	private void AddOneStopWatchToTime() {
 		// Each stopwatch pushes the timer start forward by 10 seconds, which adds 10 seconds of
 		// time. The start is capped at now, so the bar never rises above full.
-		m_TimeBarStartTime += 10.0f;
+		m_TimeBarStartTime += GlobalDefines.TIME_INC_PER_STOPWATCH;
 		if(m_TimeBarStartTime > Time.time) {
 			m_TimeBarStartTime = Time.time;
 		}
@@ -1308,12 +1308,12 @@ public class IngameField : MonoBehaviour {
 	}
 	
 	private void InitiateElements() {
-		for(int x = 0; x < 11; x++) {
-			for(int y = 0; y < 9; y++) {
+		for(int x = 0; x < GlobalDefines.NUMBER_OF_COLS; x++) {
+			for(int y = 0; y < GlobalDefines.NUMBER_OF_ROWS; y++) {
 				GameObject newIngameElement = (GameObject) GameObject.Instantiate(ElementPrefab);
 				newIngameElement.name = "Ingame_Element_" + x + "_" + y;
 				newIngameElement.transform.parent = IngameFrame.transform;
-				newIngameElement.transform.localPosition = new Vector3((float) (-340 + 68 * x), (float) (-272 + 68 * y), 0.001f * (x*y));
+				newIngameElement.transform.localPosition = new Vector3(GlobalDefines.FIRST_COL_X_POS + GlobalDefines.COL_SPACING * x, GlobalDefines.FIRST_ROW_Y_POS + GlobalDefines.ROW_SPACING * y, 0.001f * (x*y));
 				
 				newIngameElement.GetComponent<IngameElement>().SetElementType(0);
 				
@@ -1342,8 +1342,8 @@ public class IngameField : MonoBehaviour {
 	public void EndIngame() {
 		m_IsIngame = false;
 		
-		for(int x = 0; x < 11; x++) {
-			for(int y = 0; y < 9; y++) {
+		for(int x = 0; x < GlobalDefines.NUMBER_OF_COLS; x++) {
+			for(int y = 0; y < GlobalDefines.NUMBER_OF_ROWS; y++) {
 				m_Elements[x,y].StopExisting();
 			}
 		}
@@ -1391,8 +1391,8 @@ public class IngameField : MonoBehaviour {
 	public void CreateFieldRandom() {
 		InitiateElements();
 		
-		for(int x = 0; x < 11; x++) {
-			for(int y = 0; y < 9; y++) {
+		for(int x = 0; x < GlobalDefines.NUMBER_OF_COLS; x++) {
+			for(int y = 0; y < GlobalDefines.NUMBER_OF_ROWS; y++) {
 				if(m_CurrentGameMode.GetObjective() == GameMode.OBJECTIVE_7TH_DOWN) {
 					// In the bottom-seventh objective, a type 7 always starts at the top of the
 					// middle column, column 5, row 8.
@@ -1431,7 +1431,7 @@ public class IngameField : MonoBehaviour {
 		newIngameElement.transform.parent = IngameFrame.transform;
 		// The new element is placed deletedRowsUnderneath rows above its target slot.
 		// StartFallingDown then brings it down by the same amount.
-		newIngameElement.transform.localPosition = new Vector3((float) (-340 + 68 * col), (float) (-272 + 68 * (row+deletedRowsUnderneath)), 0.001f * (col*row));
+		newIngameElement.transform.localPosition = new Vector3(GlobalDefines.FIRST_COL_X_POS + GlobalDefines.COL_SPACING * col, GlobalDefines.FIRST_ROW_Y_POS + GlobalDefines.ROW_SPACING * (row+deletedRowsUnderneath), 0.001f * (col*row));
 		
 		if(m_CurrentGameMode.MayNewElementsFallIn()) {
 			newIngameElement.GetComponent<IngameElement>().SetElementType(GetRandomElementMatchingGameMode(true));
@@ -1486,7 +1486,7 @@ public class IngameField : MonoBehaviour {
 	
 	private void UpdateWhiteTiles() {
 		if(m_CurrentGameMode.HasBack()) {
-			for(int y = 0; y < 9; y++) {
+			for(int y = 0; y < GlobalDefines.NUMBER_OF_ROWS; y++) {
 				GameObject currentRow = GameObject.Find("Row_" + y);
 			
 				// Child x of "Row_y" is taken as the tile for column x in that row.
@@ -1499,7 +1499,7 @@ public class IngameField : MonoBehaviour {
 	
 	private void SetupWhiteTiles() {
 		if(m_CurrentGameMode.HasBack()) {
-			for(int y = 0; y < 9; y++) {
+			for(int y = 0; y < GlobalDefines.NUMBER_OF_ROWS; y++) {
 				GameObject currentRow = GameObject.Find("Row_" + y);
 				
 				for(int x = 0; x < currentRow.transform.GetChildCount(); x++) {
@@ -1510,7 +1510,7 @@ public class IngameField : MonoBehaviour {
 				}
 			}
 		} else {
-			for(int y = 0; y < 9; y++) {
+			for(int y = 0; y < GlobalDefines.NUMBER_OF_ROWS; y++) {
 				GameObject currentRow = GameObject.Find("Row_" + y);
 				
 				for(int x = 0; x < currentRow.transform.GetChildCount(); x++) {
@@ -1529,8 +1529,8 @@ public class IngameField : MonoBehaviour {
 		m_NumberOfLocks = 0;
 		m_NumberOfWhiteTiles = 0;
 		
-		for(int x = 0; x < 11; x++) {
-			for(int y = 0; y < 9; y++) {
+		for(int x = 0; x < GlobalDefines.NUMBER_OF_COLS; x++) {
+			for(int y = 0; y < GlobalDefines.NUMBER_OF_ROWS; y++) {
 				if(m_Elements[x,y].GetElementType() != 0) {
 					m_NumberOfElements++;
 				}
@@ -1562,7 +1562,7 @@ public class IngameField : MonoBehaviour {
 			StringReader fileAsReader = new StringReader(fileAsText.text);
 			string line = string.Empty;
 			
-			for(int x = 0; x < 11; x++) {
+			for(int x = 0; x < GlobalDefines.NUMBER_OF_COLS; x++) {
 				// The map file lists one type per line, column by column from left to right, each
 				// column top row first: 99 lines in all.
 				for(int y = 8; y >= 0; y--) {
@@ -1606,7 +1606,7 @@ public class IngameField : MonoBehaviour {
 		// neighbours gives 3.
 		stillFine = true;
 		for(int i = 1; i < 3; i++) {
-			if(stillFine && col + i < 11) {
+			if(stillFine && col + i < GlobalDefines.NUMBER_OF_COLS) {
 				if(m_Elements[col + i, row].GetElementType() == elemIdx) {
 					oldRow++;
 				} else {
@@ -1639,7 +1639,7 @@ public class IngameField : MonoBehaviour {
 		
 		stillFine = true;
 		for(int i = 1; i < 3; i++) {
-			if(stillFine && row + i < 9) {
+			if(stillFine && row + i < GlobalDefines.NUMBER_OF_ROWS) {
 				if(m_Elements[col, row + i].GetElementType() == elemIdx) {
 					oldRow++;
 				} else {
@@ -1709,12 +1709,12 @@ public class IngameField : MonoBehaviour {
 			//Above
 			if(m_ChosenElementRow == chosenIdxRow + 1) {
 				if(CheckIfElementsMayBeSwapped(m_ChosenElementCol, m_ChosenElementRow, chosenIdxCol, chosenIdxRow)) {
-					m_Elements[m_ChosenElementCol, m_ChosenElementRow].Swap(3);
-					m_Elements[chosenIdxCol, chosenIdxRow].Swap(1);
+					m_Elements[m_ChosenElementCol, m_ChosenElementRow].Swap(GlobalDefines.DIRECTION_S);
+					m_Elements[chosenIdxCol, chosenIdxRow].Swap(GlobalDefines.DIRECTION_N);
 					wasSwapped = true;
 				} else {
-					m_Elements[m_ChosenElementCol, m_ChosenElementRow].ShowErrorSwap(3);
-					m_Elements[chosenIdxCol, chosenIdxRow].ShowErrorSwap(1);
+					m_Elements[m_ChosenElementCol, m_ChosenElementRow].ShowErrorSwap(GlobalDefines.DIRECTION_S);
+					m_Elements[chosenIdxCol, chosenIdxRow].ShowErrorSwap(GlobalDefines.DIRECTION_N);
 					wasErrorSwapped = true;
 				}
 				//swap with above
@@ -1723,12 +1723,12 @@ public class IngameField : MonoBehaviour {
 			//Under
 			if(m_ChosenElementRow == chosenIdxRow - 1) {
 				if(CheckIfElementsMayBeSwapped(m_ChosenElementCol, m_ChosenElementRow, chosenIdxCol, chosenIdxRow)) {
-					m_Elements[m_ChosenElementCol, m_ChosenElementRow].Swap(1);
-					m_Elements[chosenIdxCol, chosenIdxRow].Swap(3);
+					m_Elements[m_ChosenElementCol, m_ChosenElementRow].Swap(GlobalDefines.DIRECTION_N);
+					m_Elements[chosenIdxCol, chosenIdxRow].Swap(GlobalDefines.DIRECTION_S);
 					wasSwapped = true;
 				} else {
-					m_Elements[m_ChosenElementCol, m_ChosenElementRow].ShowErrorSwap(1);
-					m_Elements[chosenIdxCol, chosenIdxRow].ShowErrorSwap(3);
+					m_Elements[m_ChosenElementCol, m_ChosenElementRow].ShowErrorSwap(GlobalDefines.DIRECTION_N);
+					m_Elements[chosenIdxCol, chosenIdxRow].ShowErrorSwap(GlobalDefines.DIRECTION_S);
 					wasErrorSwapped = true;
 				}
 			}
@@ -1739,12 +1739,12 @@ public class IngameField : MonoBehaviour {
 			//right
 			if(m_ChosenElementCol == chosenIdxCol + 1) {
 				if(CheckIfElementsMayBeSwapped(m_ChosenElementCol, m_ChosenElementRow, chosenIdxCol, chosenIdxRow)) {
-					m_Elements[m_ChosenElementCol, m_ChosenElementRow].Swap(4);
-					m_Elements[chosenIdxCol, chosenIdxRow].Swap(2);
+					m_Elements[m_ChosenElementCol, m_ChosenElementRow].Swap(GlobalDefines.DIRECTION_W);
+					m_Elements[chosenIdxCol, chosenIdxRow].Swap(GlobalDefines.DIRECTION_E);
 					wasSwapped = true;
 				} else {
-					m_Elements[m_ChosenElementCol, m_ChosenElementRow].ShowErrorSwap(4);
-					m_Elements[chosenIdxCol, chosenIdxRow].ShowErrorSwap(2);
+					m_Elements[m_ChosenElementCol, m_ChosenElementRow].ShowErrorSwap(GlobalDefines.DIRECTION_W);
+					m_Elements[chosenIdxCol, chosenIdxRow].ShowErrorSwap(GlobalDefines.DIRECTION_E);
 					wasErrorSwapped = true;
 				}
 			}
@@ -1752,12 +1752,12 @@ public class IngameField : MonoBehaviour {
 			//left
 			if(m_ChosenElementCol == chosenIdxCol - 1) {
 				if(CheckIfElementsMayBeSwapped(m_ChosenElementCol, m_ChosenElementRow, chosenIdxCol, chosenIdxRow)) {
-					m_Elements[m_ChosenElementCol, m_ChosenElementRow].Swap(2);
-					m_Elements[chosenIdxCol, chosenIdxRow].Swap(4);
+					m_Elements[m_ChosenElementCol, m_ChosenElementRow].Swap(GlobalDefines.DIRECTION_E);
+					m_Elements[chosenIdxCol, chosenIdxRow].Swap(GlobalDefines.DIRECTION_W);
 					wasSwapped = true;
 				} else {
-					m_Elements[m_ChosenElementCol, m_ChosenElementRow].ShowErrorSwap(2);
-					m_Elements[chosenIdxCol, chosenIdxRow].ShowErrorSwap(4);
+					m_Elements[m_ChosenElementCol, m_ChosenElementRow].ShowErrorSwap(GlobalDefines.DIRECTION_E);
+					m_Elements[chosenIdxCol, chosenIdxRow].ShowErrorSwap(GlobalDefines.DIRECTION_W);
 					wasErrorSwapped = true;
 				}
 			}
@@ -1788,7 +1788,7 @@ public class IngameField : MonoBehaviour {
 	private void UpdateHint() {
 		// A hint appears after 8.5 seconds without a settled action, and only when a valid swap
 		// exists.
-		if(m_CurrentGameMode.HasHint() && m_ElementSwappingPossible && !m_HintShowing && Time.time - m_LastActionTime > 8.5f) {
+		if(m_CurrentGameMode.HasHint() && m_ElementSwappingPossible && !m_HintShowing && Time.time - m_LastActionTime > GlobalDefines.TIME_TO_SHOW_HINT) {
 			//Show Hint
 			if(m_HintHighlighter != null) {
 				m_HintHighlighter.GetComponent<IngameChosenElement>().Unchosen();
