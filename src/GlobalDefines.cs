@@ -262,53 +262,53 @@ public static class GlobalDefines
 	{
 		if(angle <= -157.5f)
 		{
-			return 7;
+			return DIRECTION_07_W;
 		}
 		else if(angle <= -112.5f)
 		{
-			return 6;
+			return DIRECTION_06_SW;
 		}
 		else if(angle <= -67.5f)
 		{
-			return 5;
+			return DIRECTION_05_S;
 		}
 		else if(angle <= -22.5f)
 		{
-			return 4;
+			return DIRECTION_04_SE;
 		}
 		else if(angle <= 22.5f)
 		{
-			return 3;
+			return DIRECTION_03_E;
 		}
 		else if(angle <= 67.5f)
 		{
-			return 2;
+			return DIRECTION_02_NE;
 		}
 		else if(angle <= 112.5f)
 		{
-			return 1;
+			return DIRECTION_01_N;
 		}
 		else if(angle <= 157.5f)
 		{
-			return 8;
+			return DIRECTION_08_NW;
 		}
 		else if(angle <= 202.5f)
 		{
-			return 7;
+			return DIRECTION_07_W;
 		}
 		else if(angle <= 247.5f)
 		{
-			return 6;
+			return DIRECTION_06_SW;
 		}
 		else if(angle <= 292.5f)
 		{
-			return 5;
+			return DIRECTION_05_S;
 		}
 		else if(angle <= 337.5f)
 		{
-			return 4;
+			return DIRECTION_04_SE;
 		}
-		return 3;
+		return DIRECTION_03_E;
 	}
 
 

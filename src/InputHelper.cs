@@ -202,34 +202,34 @@ public class InputHelper : MonoBehaviour {
             // with Up gives 8.
             if( myButton.Up && !myButton.Left ) {
                 if( myButton.Right ) {
-                    buttonPressedAngle = 2;
+                    buttonPressedAngle = GlobalDefines.DIRECTION_02_NE;
                 }
                 else {
-                    buttonPressedAngle = 1;
+                    buttonPressedAngle = GlobalDefines.DIRECTION_01_N;
                 }
             }
             else if( myButton.Right ) {
                 if( myButton.Down ) {
-                    buttonPressedAngle = 4;
+                    buttonPressedAngle = GlobalDefines.DIRECTION_04_SE;
                 }
                 else {
-                    buttonPressedAngle = 3;
+                    buttonPressedAngle = GlobalDefines.DIRECTION_03_E;
                 }
             }
             else if( myButton.Down ) {
                 if( myButton.Left ) {
-                    buttonPressedAngle = 6;
+                    buttonPressedAngle = GlobalDefines.DIRECTION_06_SW;
                 }
                 else {
-                    buttonPressedAngle = 5;
+                    buttonPressedAngle = GlobalDefines.DIRECTION_05_S;
                 }
             }
             else if( myButton.Left ) {
                 if( myButton.Up ) {
-                    buttonPressedAngle = 8;
+                    buttonPressedAngle = GlobalDefines.DIRECTION_08_NW;
                 }
                 else {
-                    buttonPressedAngle = 7;
+                    buttonPressedAngle = GlobalDefines.DIRECTION_07_W;
                 }
             }
         }
@@ -354,30 +354,30 @@ public class InputHelper : MonoBehaviour {
         // in one frame lets only the first one see input.
         int buttonDir = ControllerButtonDir( playerId );
         // Diagonals count for both of their sides, so 2 (up-right) passes DirUp and DirRight.
-        return( ( buttonDir == 1 ) ||
-                ( buttonDir == 2 ) ||
-                ( buttonDir == 8 ) );
+        return( ( buttonDir == GlobalDefines.DIRECTION_01_N ) ||
+                ( buttonDir == GlobalDefines.DIRECTION_02_NE ) ||
+                ( buttonDir == GlobalDefines.DIRECTION_08_NW ) );
     }
 
     public bool ControllerButtonDirRight( int playerId ) {
         int buttonDir = ControllerButtonDir( playerId );
-        return( ( buttonDir == 3 ) ||
-                ( buttonDir == 2 ) ||
-                ( buttonDir == 4 ) );
+        return( ( buttonDir == GlobalDefines.DIRECTION_03_E ) ||
+                ( buttonDir == GlobalDefines.DIRECTION_02_NE ) ||
+                ( buttonDir == GlobalDefines.DIRECTION_04_SE ) );
     }
 
     public bool ControllerButtonDirDown( int playerId ) {
         int buttonDir = ControllerButtonDir( playerId );
-        return( ( buttonDir == 5 ) ||
-                ( buttonDir == 4 ) ||
-                ( buttonDir == 6 ) );
+        return( ( buttonDir == GlobalDefines.DIRECTION_05_S ) ||
+                ( buttonDir == GlobalDefines.DIRECTION_04_SE ) ||
+                ( buttonDir == GlobalDefines.DIRECTION_06_SW ) );
     }
     
     public bool ControllerButtonDirLeft( int playerId ) {
         int buttonDir = ControllerButtonDir( playerId );
-        return( ( buttonDir == 7 ) ||
-                ( buttonDir == 6 ) ||
-                ( buttonDir == 8 ) );
+        return( ( buttonDir == GlobalDefines.DIRECTION_07_W ) ||
+                ( buttonDir == GlobalDefines.DIRECTION_06_SW ) ||
+                ( buttonDir == GlobalDefines.DIRECTION_08_NW ) );
     }
 
     /// <summary>
@@ -461,19 +461,19 @@ public class InputHelper : MonoBehaviour {
 
     public bool OUYADidLeftDrag() {
         // Only exact directions count, so a diagonal such as 8 is not a left drag here.
-        return ( RightStickButtonDir( 0 ) == 7 );
+        return ( RightStickButtonDir( 0 ) == GlobalDefines.DIRECTION_07_W );
     }
 
     public bool OUYADidRightDrag() {
-        return ( RightStickButtonDir( 0 ) == 3 );
+        return ( RightStickButtonDir( 0 ) == GlobalDefines.DIRECTION_03_E );
     }
 
     public bool OUYADidUpDrag() {
-        return ( RightStickButtonDir( 0 ) == 1 );
+        return ( RightStickButtonDir( 0 ) == GlobalDefines.DIRECTION_01_N );
     }
     
     public bool OUYADidDownDrag() {
-        return ( RightStickButtonDir( 0 ) == 5 );
+        return ( RightStickButtonDir( 0 ) == GlobalDefines.DIRECTION_05_S );
     }
 
     
@@ -481,7 +481,7 @@ public class InputHelper : MonoBehaviour {
     public bool LeftStickDidLeftDrag() {
         // The stick is checked first, so when it reads left the d-pad is not polled. The d-pad
         // path ignores the lock and does not start it.
-        if( LeftStickButtonDir( 0 ) == 7 ) {
+        if( LeftStickButtonDir( 0 ) == GlobalDefines.DIRECTION_07_W ) {
             return true;
         }
         GamepadInput.GamepadState myButton = GamepadInput.GamePad.GetState( GamepadInput.GamePad.Index.Any, false );
@@ -492,7 +492,7 @@ public class InputHelper : MonoBehaviour {
     }
 
     public bool LeftStickDidRightDrag() {
-        if( LeftStickButtonDir( 0 ) == 3 ) {
+        if( LeftStickButtonDir( 0 ) == GlobalDefines.DIRECTION_03_E ) {
             return true;
         }
         GamepadInput.GamepadState myButton = GamepadInput.GamePad.GetState( GamepadInput.GamePad.Index.Any, false );
@@ -503,7 +503,7 @@ public class InputHelper : MonoBehaviour {
     }
 
     public bool LeftStickDidUpDrag() {
-        if( LeftStickButtonDir( 0 ) == 1 ) {
+        if( LeftStickButtonDir( 0 ) == GlobalDefines.DIRECTION_01_N ) {
             return true;
         }
         GamepadInput.GamepadState myButton = GamepadInput.GamePad.GetState( GamepadInput.GamePad.Index.Any, false );
@@ -514,7 +514,7 @@ public class InputHelper : MonoBehaviour {
     }
     
     public bool LeftStickDidDownDrag() {
-        if( LeftStickButtonDir( 0 ) == 5 ) {
+        if( LeftStickButtonDir( 0 ) == GlobalDefines.DIRECTION_05_S ) {
             return true;
         }
         GamepadInput.GamepadState myButton = GamepadInput.GamePad.GetState( GamepadInput.GamePad.Index.Any, false );
