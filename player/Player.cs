@@ -262,8 +262,8 @@ public static class Player
 			{
 				continue;
 			}
-			int col = (int)Math.Round( ( piece.localPosition.x + 340.0f ) / GlobalDefines.COL_SPACING );
-			int row = (int)Math.Round( ( piece.localPosition.y + 272.0f ) / GlobalDefines.ROW_SPACING );
+			int col = (int)Math.Round( ( piece.localPosition.x - GlobalDefines.FIRST_COL_X_POS ) / GlobalDefines.COL_SPACING );
+			int row = (int)Math.Round( ( piece.localPosition.y - GlobalDefines.FIRST_ROW_Y_POS ) / GlobalDefines.ROW_SPACING );
 			if( col < 0 || col >= GlobalDefines.NUMBER_OF_COLS || row < 0 || row >= GlobalDefines.NUMBER_OF_ROWS )
 			{
 				continue;

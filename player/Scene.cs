@@ -150,7 +150,7 @@ public static class Scene
 			GameObject row = Obj( "Row_" + y, frame, 0.0f, 0.0f );
 			for( int x = 0; x < GlobalDefines.NUMBER_OF_COLS; x++ )
 			{
-				Sprite( "Tile_" + x + "_" + y, row, -340.0f + 68.0f * x, -272.0f + 68.0f * y, "Tile" ).renderer.enabled = false;
+				Sprite( "Tile_" + x + "_" + y, row, GlobalDefines.FIRST_COL_X_POS + GlobalDefines.COL_SPACING * x, GlobalDefines.FIRST_ROW_Y_POS + GlobalDefines.ROW_SPACING * y, "Tile" ).renderer.enabled = false;
 			}
 		}
 		foreach( string bar in new string[] { "Ingame_TimeBar", "Ingame_ProgressBar" } )

@@ -73,7 +73,7 @@ public class BoardTests : SceneTest
 		Do( "pad left", "pad left", "pad left", "pad left", "pad left", "pad left", "pad left", "pad left", "pad down", "pad down" );
 		Do( "pad A", "pad right", "stick right right", "wait 1" );
 		int[,] after = Board();
-		for( int row = 0; row < 9; row++ )
+		for( int row = 0; row < GlobalDefines.NUMBER_OF_ROWS; row++ )
 		{
 			Assert.NotEqual( 0, after[0, row] );
 		}

@@ -70,12 +70,12 @@ public abstract class SceneTest : TestBase
 	protected int[,] ReadBoard( out int cursorCol, out int cursorRow )
 	{
 		string[] lines = Player.Board().Split( '\n' );
-		int[,] board = new int[11, 9];
+		int[,] board = new int[GlobalDefines.NUMBER_OF_COLS, GlobalDefines.NUMBER_OF_ROWS];
 		cursorCol = cursorRow = -1;
-		for( int row = 0; row < 9; row++ )
+		for( int row = 0; row < GlobalDefines.NUMBER_OF_ROWS; row++ )
 		{
 			string line = lines[8 - row].PadRight( 33 );
-			for( int col = 0; col < 11; col++ )
+			for( int col = 0; col < GlobalDefines.NUMBER_OF_COLS; col++ )
 			{
 				string cell = line.Substring( col * 3, 3 );
 				board[col, row] = cell.StartsWith( ".." ) ? 0 : int.Parse( cell.Substring( 0, 2 ) );
@@ -99,9 +99,9 @@ public abstract class SceneTest : TestBase
 		}
 		int across = 1, up = 1;
 		for( int c = col - 1; c >= 0 && board[c, row] == item; c-- ) { across++; }
-		for( int c = col + 1; c < 11 && board[c, row] == item; c++ ) { across++; }
+		for( int c = col + 1; c < GlobalDefines.NUMBER_OF_COLS && board[c, row] == item; c++ ) { across++; }
 		for( int r = row - 1; r >= 0 && board[col, r] == item; r-- ) { up++; }
-		for( int r = row + 1; r < 9 && board[col, r] == item; r++ ) { up++; }
+		for( int r = row + 1; r < GlobalDefines.NUMBER_OF_ROWS && board[col, r] == item; r++ ) { up++; }
 		return across >= 3 || up >= 3;
 	}
 
@@ -113,9 +113,9 @@ public abstract class SceneTest : TestBase
 	{
 		int best = 0, fromCol = -1;
 		toCol = toRow = fromRow = -1;
-		for( int col = 0; col < 11; col++ )
+		for( int col = 0; col < GlobalDefines.NUMBER_OF_COLS; col++ )
 		{
-			for( int row = 0; row < 9; row++ )
+			for( int row = 0; row < GlobalDefines.NUMBER_OF_ROWS; row++ )
 			{
 				for( int dir = 0; dir < 2; dir++ )
 				{
