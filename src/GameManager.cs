@@ -1173,7 +1173,6 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			case GlobalDefines.GAMESTATE_PUZZLEMODE_START:
 			case GlobalDefines.GAMESTATE_PUZZLEMODE:
 
-			bool showTutorialHit = false;
 			if(m_CurrentStoryScene.UsesTutorial())
 			{
 				if (m_CenterPopUp_Button.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
@@ -1182,7 +1181,6 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 					m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_TUT_NEXT);
 					// Next Puzzle!
 					SetNewGameState(GlobalDefines.GAMESTATE_PUZZLEMODE);
-					showTutorialHit = true;
 				}
 			}
 			if (m_CurrentStoryScene.IsInGame() && !m_IngameLogic.IsShowingTut())
@@ -1254,7 +1252,6 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 			
 			case GlobalDefines.GAMESTATE_ARCADEMODE_START:
 			case GlobalDefines.GAMESTATE_ARCADEMODE:
-				bool showTutorial = false;
 				if(m_CurrentStoryScene.UsesTutorial())
 				{
 					if (m_CenterPopUp_Button.GetComponent<ClickableTK2DSpriteButton>().WasButtonHit() ||
@@ -1263,7 +1260,6 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 						m_CurrentStoryScene.RegisterPlayerInput(GlobalDefines.STORYSCENE_INTERACTION_TUT_NEXT);
 						// Next Puzzle!
 						SetNewGameState(GlobalDefines.GAMESTATE_ARCADEMODE);
-						showTutorial = true;
 					}
 				}
 				if (m_CurrentStoryScene.IsInGame() && !m_IngameLogic.IsShowingTut())
@@ -3317,10 +3313,6 @@ public class GameManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaSD
 		m_PlayerProfiles[m_ProfileChosen].CreatyEmptyProfile(m_NewProfileInput, CurrentPlayerProfile().GetLanguage());
 		m_PlayerProfileActiveIdx = m_ProfileChosen;
 		m_PlayerProfileCount++;
-		
-		// Save
-		Dictionary<string, string> SuperMap = new Dictionary<string, string>();
-		SuperMap.Add("New Name", m_NewProfileInput);
 		
 		// Update Popup
 		UpdateProfilePopUp();
