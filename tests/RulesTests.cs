@@ -110,15 +110,15 @@ public class RulesTests : TestBase
 	}
 
 	[Theory]
-	[InlineData( -180.0f, 7 )]
-	[InlineData( -112.5f, 6 )]
-	[InlineData( -90.0f, 5 )]
-	[InlineData( -45.0f, 4 )]
-	[InlineData( 22.5f, 3 )]
-	[InlineData( 23.0f, 2 )]
-	[InlineData( 90.0f, 1 )]
-	[InlineData( 135.0f, 8 )]
-	[InlineData( 180.0f, 7 )]
+	[InlineData( -180.0f, GlobalDefines.DIRECTION_07_W )]
+	[InlineData( -112.5f, GlobalDefines.DIRECTION_06_SW )]
+	[InlineData( -90.0f, GlobalDefines.DIRECTION_05_S )]
+	[InlineData( -45.0f, GlobalDefines.DIRECTION_04_SE )]
+	[InlineData( 22.5f, GlobalDefines.DIRECTION_03_E )]
+	[InlineData( 23.0f, GlobalDefines.DIRECTION_02_NE )]
+	[InlineData( 90.0f, GlobalDefines.DIRECTION_01_N )]
+	[InlineData( 135.0f, GlobalDefines.DIRECTION_08_NW )]
+	[InlineData( 180.0f, GlobalDefines.DIRECTION_07_W )]
 	public void GetAngleDirection_MapsEachSector( float angle, int direction )
 	{
 		Assert.Equal( direction, GlobalDefines.GetAngleDirection( angle ) );
